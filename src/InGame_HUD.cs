@@ -688,8 +688,8 @@ public class InGame_HUD : MonoBehaviour {
     {
         mainControl.SaveOptions();
         // The loading scene reads nextLevel, so it is set before the load.
-        LoadingManager.nextLevel = MainControl.SCENE_NAMES[(int)MainControl.SceneNames.Title];
-        Application.LoadLevel(MainControl.SCENE_NAMES[(int)MainControl.SceneNames.Loading]);
+        LoadingManager.nextLevel = MainControl.SCENE_NAMES[(int)MainControl.SceneNamesList.StartScene];
+        Application.LoadLevel(MainControl.SCENE_NAMES[(int)MainControl.SceneNamesList.LoadScene]);
     }
 
     public void CallGameOver()
@@ -935,7 +935,7 @@ public class InGame_HUD : MonoBehaviour {
                 // Busted reloads the last save and reloads the current world.
                 mainControl.LoadGame();
                 LoadingManager.nextLevel = MainControl.currentWorld;
-                Application.LoadLevel(MainControl.SCENE_NAMES[(int)MainControl.SceneNames.Loading]);
+                Application.LoadLevel(MainControl.SCENE_NAMES[(int)MainControl.SceneNamesList.LoadScene]);
                 break;
             case InGamePopUpSituations.AirplaneCrashed:
                 mainControl.LoadGame();
@@ -950,7 +950,7 @@ public class InGame_HUD : MonoBehaviour {
                     LoadingManager.nextLevel = MainControl.previousWorld;
                 }
 
-                Application.LoadLevel(MainControl.SCENE_NAMES[(int)MainControl.SceneNames.Loading]);
+                Application.LoadLevel(MainControl.SCENE_NAMES[(int)MainControl.SceneNamesList.LoadScene]);
 
                 break;
             case InGamePopUpSituations.Save_Overwrite:

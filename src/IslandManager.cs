@@ -310,6 +310,8 @@ public class IslandManager : MonoBehaviour {
 
 	public enum IslandSize {
 		Big = 0,
-		Small = 1
+		Small = 1,
+		Base = 2,
+		Landmark = 3
 	}
 }

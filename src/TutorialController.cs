@@ -257,6 +257,12 @@ public class TutorialController : MonoBehaviour
 		}
 	}
 	
+	public enum TutorialStepId
+	{
+		MISSIONS = 3,
+		MISSION_ACCEPT = 4
+	}
+	
 	public delegate void NextStep();
 	static public NextStep TutorialNextStep;
 	
