@@ -16,6 +16,9 @@ namespace Player
 	{
 		public TextWriter output = Console.Out;
 
+		/// <summary>A click, a key press or typing takes this many frames, as a person's hand would.</summary>
+		public const int ClickFrames = 5;
+
 		public static void RegisterScenes()
 		{
 			Builder.panels.Clear();
@@ -161,7 +164,7 @@ namespace Player
 					return;
 				}
 			button.CallMethod();
-			Frames(1);
+			Frames(ClickFrames);
 		}
 
 		public void TypeText(string name, string text)
@@ -173,7 +176,7 @@ namespace Player
 			input.SetFocus(true);
 			input.Text = text;
 			Notify(go);
-			Frames(1);
+			Frames(ClickFrames);
 		}
 
 		public void Slide(string name, float value)

@@ -332,7 +332,7 @@ namespace Player
 		{
 			Transform root = Obj("InGameUI").transform;
 			hud.playerHudWindow = Panel("PlayerHud", root);
-			hud.PANEL_IN_AIRPLANE_HUD = Panel("AirplaneHud", root);
+			hud.PANEL_IN_AIRPLANE_HUD = Panel("AirplaneHud", root, false);
 			hud.missionInfo_CashInfo = Add<MessageHelper>("CashInfo", root);
 			hud.missionInfo_CashInfo.m_text = Text("CashInfoText", hud.missionInfo_CashInfo.transform);
 			hud.missionInfo_CashInfo.positiveColor = new Color(0, 1, 0);
@@ -346,7 +346,7 @@ namespace Player
 			hud.hangarNegativeColor = Color.red;
 
 			// Pause menu.
-			hud.pauseMenuWindow = Panel("PauseMenu", root);
+			hud.pauseMenuWindow = Panel("PauseMenu", root, false);
 			Label("Label_GamePaused", hud.pauseMenuWindow.transform, ID.ID_INGAME_PAUSE_GAMEPAUSED);
 			GameObject pDefault = Panel("PauseDefault", hud.pauseMenuWindow.transform);
 			GameObject pQuit = Panel("PauseQuit", hud.pauseMenuWindow.transform);
@@ -381,7 +381,7 @@ namespace Player
 			Button("Btn_MissionLogBack", pLog.transform, hud, "CallDefaultContent", ID.ID_BTN_CLOSE);
 
 			// Popups.
-			hud.popUpScreen = Panel("PopUp", root);
+			hud.popUpScreen = Panel("PopUp", root, false);
 			hud.popUpTitle = Text("popUpTitle", hud.popUpScreen.transform);
 			hud.popUpMessage = Text("popUpMessage", hud.popUpScreen.transform);
 			GameObject gOk = Obj("Group_Ok", hud.popUpScreen.transform);
@@ -398,24 +398,24 @@ namespace Player
 			hud.popUpButtonGroups = new[] { gOk, gOkCancel, gYesNo, gRestart };
 
 			// Mission map and mission windows.
-			hud.missionFullMap = Panel("MissionMap", root);
+			hud.missionFullMap = Panel("MissionMap", root, false);
 			hud.missionMap_CloseBTN = Button("Btn_MissionMapClose", hud.missionFullMap.transform, hud, "CloseMissionMap", ID.ID_BTN_CLOSE).gameObject;
 			for (int i = 0; i < MainControl.MAX_ISLANDS; i++)
 				hud.islandIcons[i] = MapIcon((Isl)i, hud.missionFullMap.transform, main, hud);
-			hud.missionMenuScreen = Panel("MissionMenu", root);
+			hud.missionMenuScreen = Panel("MissionMenu", root, false);
 			Transform menu = hud.missionMenuScreen.transform;
-			hud.missionConfirmationPanel = Panel("MissionInfo", menu);
+			hud.missionConfirmationPanel = Panel("MissionInfo", menu, false);
 			hud.missionInfo_BtnAccept_Blocker = Blocker("Btn_Accept", Button("Btn_Accept", hud.missionConfirmationPanel.transform, hud, "AcceptMission", ID.ID_BTN_ACCEPT));
 			hud.missionInfo_BtnClose_Blocker = Blocker("Btn_MissionInfoClose", Button("Btn_MissionInfoClose", hud.missionConfirmationPanel.transform, hud, "CloseMission", ID.ID_BTN_CLOSE));
-			hud.missionCompletePanel = Panel("MissionComplete", menu);
+			hud.missionCompletePanel = Panel("MissionComplete", menu, false);
 			Label("Label_MissionCompleted", hud.missionCompletePanel.transform, ID.ID_Mission_MissionCompleted);
 			Button("Btn_MissionCompleteOk", hud.missionCompletePanel.transform, hud, "CloseMissionCompleteMessage", ID.ID_BTN_OK);
-			hud.missionGetPackagePanel = Panel("MissionGetPackage", menu);
+			hud.missionGetPackagePanel = Panel("MissionGetPackage", menu, false);
 			Button("Btn_PackageOk", hud.missionGetPackagePanel.transform, hud, "CloseMissionCompleteAndPackage", ID.ID_BTN_OK);
-			hud.missionIllegalMenuCaught = Panel("MissionCaught", menu);
+			hud.missionIllegalMenuCaught = Panel("MissionCaught", menu, false);
 			Label("Label_Caught", hud.missionIllegalMenuCaught.transform, ID.ID_BUSTED_CONTENT);
 			Button("Btn_CaughtOk", hud.missionIllegalMenuCaught.transform, hud, "CloseIllegalMessageCaught", ID.ID_BTN_OK);
-			hud.missionIllegalMenuNotPaid = Panel("MissionNotPaid", menu);
+			hud.missionIllegalMenuNotPaid = Panel("MissionNotPaid", menu, false);
 			Label("Label_NotPaid", hud.missionIllegalMenuNotPaid.transform, ID.ID_NOT_PAID_CONTENT);
 			Button("Btn_NotPaidOk", hud.missionIllegalMenuNotPaid.transform, hud, "CloseIllegalMessageNotPaid", ID.ID_BTN_OK);
 			Transform portraits = Obj("Portraits", root, false).transform;
@@ -426,7 +426,7 @@ namespace Player
 			}
 
 			// Fuel tank window.
-			hud.fuelTankWindow = Panel("FuelTankWindow", root);
+			hud.fuelTankWindow = Panel("FuelTankWindow", root, false);
 			Label("Label_FuelTank", hud.fuelTankWindow.transform, ID.ID_FUELTANK_TITLE);
 			for (int i = 0; i < MainControl.MAX_AIRPLANES; i++)
 			{
@@ -445,7 +445,7 @@ namespace Player
 			Button("Btn_FuelTankClose", hud.fuelTankWindow.transform, hud, "CloseFuelTankMenu", ID.ID_BTN_CLOSE);
 
 			// Hangar window.
-			hud.hangarWindow = Panel("HangarWindow", root);
+			hud.hangarWindow = Panel("HangarWindow", root, false);
 			Label("Label_Hangar", hud.hangarWindow.transform, ID.ID_HANGAR_TITLE);
 			Button("Btn_HangarClose", hud.hangarWindow.transform, hud, "CloseHangarMenu", ID.ID_BTN_CLOSE);
 			hud.hangarContentCurrentAirplane = Panel("HangarAirplane", hud.hangarWindow.transform);
@@ -461,7 +461,7 @@ namespace Player
 			hud.hangarNewAirplaneBuyBTNBlocker = Blocker("Btn_BuyAirplane", Button("Btn_BuyAirplane", hud.hangerNewAirplaneWindow.transform, hud, "BuyThisAirplane", ID.ID_HANGAR_BUYNOW));
 
 			// Save menu.
-			hud.saveMenuWindow = Panel("SaveMenu", root);
+			hud.saveMenuWindow = Panel("SaveMenu", root, false);
 			Label("Label_SelectSlot", hud.saveMenuWindow.transform, ID.ID_SAVEGAME_SELECTSLOT);
 			for (int i = 0; i < MainControl.MAX_SAVEGAMES; i++)
 				hud.saveSlotBtns[i] = SaveSlot(i, hud.saveMenuWindow.transform, main);
