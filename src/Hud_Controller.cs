@@ -550,6 +550,11 @@ public class HUD_Controller : MonoBehaviour {
 		case PopUpSituations.Profile_Creation_Confirmation :
 			// Confirming a new profile names it and starts its first save slot as a new game.
 			profileButtons[currentProfileSlot].SetProfileName();
+			// An invalid name leaves its error popup up and starts no game.
+			if( currentPopUpSituation == PopUpSituations.Profile_Name_Error )
+			{
+				return;
+			}
 			savedGameButtons[0].exists = false;
 			savedGameButtons[0].LoadThisGame();
 			break;

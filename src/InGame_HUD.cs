@@ -1206,6 +1206,9 @@ public class InGame_HUD : MonoBehaviour {
 
     public void DeliverMission()
     {
+        // The delivery ends the mission, and with it the police check of an illegal package.
+        StopCoroutine("CheckPunishment");
+        isCheckingPunishment = false;
         missionMenuScreen.SetActive(true);
         mainControl.soundManager.PlaySound(mainControl.sfx_deliverOrder, false);
         missionFullMap.SetActive(false);
@@ -1308,8 +1311,8 @@ public class InGame_HUD : MonoBehaviour {
 
     private bool isCheckingPunishment = false;
     /// <summary>
-    /// The flag keeps a second start from running a parallel loop. It is cleared only on the busted
-    /// exit.
+    /// The flag keeps a second start from running a parallel loop. It is cleared on the busted exit
+    /// and when the mission is delivered.
     /// </summary>
     private IEnumerator CheckPunishment()
     {
@@ -1491,6 +1494,10 @@ public class InGame_HUD : MonoBehaviour {
                 mainControl.hero.currentMissions[0].packageWasTaken = true;
 
                 MainControl.currentMissionPackageTaken = true;
+
+                // While an illegal package is carried, the police may bust the player.
+                if (mainControl.hero.currentMissions[0].missionType == InteractMission.MissionType.Illegal)
+                    StartCoroutine("CheckPunishment");
 
                 //Update portrait
                 avatarPortrait_MissionPackage.SetSprite(GetPortrait(mainControl.hero.currentMissions[0].origin).spriteId);

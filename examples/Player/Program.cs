@@ -96,7 +96,7 @@ namespace Player
 				case "enter":
 				case "leave":
 					Engine.Trigger(Find(w[1]), w.Length > 3 ? Find(w[3]) : Find("Hero"), w[0] == "enter");
-					Frames(1);
+					Frames(ClickFrames);
 					break;
 				case "collide":
 					Engine.Collide(Find(w[1]), w.Length > 3 ? Find(w[3]).collider : new GameObject("Obstacle").AddComponent<Collider>(), null);
@@ -106,9 +106,10 @@ namespace Player
 					foreach (WheelCollider wheel in Components<WheelCollider>(Find(w[1]))) wheel.isGrounded = w[2] == "on";
 					break;
 				case "move": Find(w[1]).transform.position = new Vector3(float.Parse(w[2]), float.Parse(w[3]), float.Parse(w[4])); break;
+				case "velocity": Find(w[1]).GetComponent<Rigidbody>().velocity = new Vector3(float.Parse(w[2]), float.Parse(w[3]), float.Parse(w[4])); break;
 				case "screen": PrintScreen(); break;
 				case "get": output.WriteLine(rest + " = " + Get(rest)); break;
-				case "help": output.WriteLine("frames N | wait S | press K | hold K | release K | axis A V | mouse B down|up | click B | gui L [n] | type I TEXT | slide S V | enter T [with O] | leave T [with O] | collide O [with O2] | ground O on|off | move O X Y Z | screen | get O Component.field | get Type.staticField | quit"); break;
+				case "help": output.WriteLine("frames N | wait S | press K | hold K | release K | axis A V | mouse B down|up | click B | gui L [n] | type I TEXT | slide S V | enter T [with O] | leave T [with O] | collide O [with O2] | ground O on|off | move O X Y Z | velocity O X Y Z | screen | get O Component.field | get Type.staticField | quit"); break;
 				default: output.WriteLine("! unknown command " + w[0]); break;
 			}
 		}
@@ -201,6 +202,7 @@ namespace Player
 				if (!go.activeInHierarchy) continue;
 				tk2dTextMesh text = go.GetComponent<tk2dTextMesh>();
 				if (text != null && !string.IsNullOrEmpty(text.text)) output.WriteLine("  " + go.name + ": " + text.text);
+				if (go.name.EndsWith("_MissionAvailable")) output.WriteLine("  " + go.name + ": " + go.GetComponent<tk2dSprite>().color);
 				tk2dUITextInput input = go.GetComponent<tk2dUITextInput>();
 				if (input != null) output.WriteLine("  " + go.name + ": [" + input.Text + "]" + (input.IsFocus ? " (focus)" : ""));
 			}

@@ -9,8 +9,15 @@ namespace UnityEngine
 {
 	public class Object
 	{
-		public string name;
+		private string objectName;
 		internal bool destroyed;
+
+		/// <summary>A component's name is its object's, as in Unity.</summary>
+		public string name
+		{
+			get { return this is Component c && !ReferenceEquals(c.gameObject, null) ? c.gameObject.name : objectName; }
+			set { if (this is Component c && !ReferenceEquals(c.gameObject, null)) c.gameObject.name = value; else objectName = value; }
+		}
 
 		internal virtual bool Alive { get { return !destroyed; } }
 
