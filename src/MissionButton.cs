@@ -13,6 +13,7 @@ public class MissionButton : MonoBehaviour
 
 	public void SelectThisMission()
 	{
+		SetSelectedColor();
 	}
 	
 	public void ConfigureMissionButton()

@@ -13,14 +13,14 @@ public class MissionMakerEditor : MonoBehaviour
 	{
 		if (execute)
 		{
-			for (int i = 0; i < System.Enum.GetValues(typeof(MainControl.Packages)).Length; i++)
+			for (int i = 0; i < System.Enum.GetValues(typeof(MainControl.Packages)).Length - 1; i++)
 			{
 				string name = "Mission_"+i.ToString("00");
 				GameObject newMission = new GameObject(name);
 				InteractMission m = newMission.AddComponent<InteractMission>();
 
-				// Packages are mapped from i+1, so enum value 0 is skipped; the loop still runs
-				// once per enum value, so the last cast goes one past the highest value.
+				// Packages are mapped from i+1, so enum value 0 (None) is skipped and the loop makes
+				// one mission for each package after it.
 				m.package = (MainControl.Packages)(i+1);
 				m.chanceToGetMission = 50;
 				m.completedTimes = 0;

@@ -109,7 +109,8 @@ namespace Player
 				case "velocity": Find(w[1]).GetComponent<Rigidbody>().velocity = new Vector3(float.Parse(w[2]), float.Parse(w[3]), float.Parse(w[4])); break;
 				case "screen": PrintScreen(); break;
 				case "get": output.WriteLine(rest + " = " + Get(rest)); break;
-				case "help": output.WriteLine("frames N | wait S | press K | hold K | release K | axis A V | mouse B down|up | click B | gui L [n] | type I TEXT | slide S V | enter T [with O] | leave T [with O] | collide O [with O2] | ground O on|off | move O X Y Z | velocity O X Y Z | screen | get O Component.field | get Type.staticField | quit"); break;
+				case "set": Set(w[1], w[2], w[3]); break;
+				case "help": output.WriteLine("frames N | wait S | press K | hold K | release K | axis A V | mouse B down|up | click B | gui L [n] | type I TEXT | slide S V | enter T [with O] | leave T [with O] | collide O [with O2] | ground O on|off | move O X Y Z | velocity O X Y Z | screen | get O Component.field | get Type.staticField | set O Component.field V | quit"); break;
 				default: output.WriteLine("! unknown command " + w[0]); break;
 			}
 		}
@@ -230,6 +231,16 @@ namespace Player
 				return Walk(type, null, path.Skip(1).ToArray());
 			}
 			return Walk(value.GetType(), value, path.Skip(1).ToArray());
+		}
+
+		/// <summary>Sets an inspector field, as the editor would: "Object Component.field value".</summary>
+		public static void Set(string objectName, string member, string value)
+		{
+			string[] path = member.Split('.');
+			GameObject go = Find(objectName);
+			object component = go.GetType().GetMethod("GetComponent", Type.EmptyTypes).MakeGenericMethod(GameType(path[0])).Invoke(go, null);
+			FieldInfo field = component.GetType().GetField(path[1]);
+			field.SetValue(component, field.FieldType.IsEnum ? Enum.Parse(field.FieldType, value) : Convert.ChangeType(value, field.FieldType, CultureInfo.InvariantCulture));
 		}
 
 		static object Walk(Type type, object value, string[] path)
