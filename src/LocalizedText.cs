@@ -8,6 +8,12 @@ public class LocalizedText : MonoBehaviour {
 	//For optimization, so instead of updating every frame
 	public bool shouldRefresh = true;
 	
+	// A text that was hidden while the language changed redraws when it is shown again.
+	void OnEnable()
+	{
+		shouldRefresh = true;
+	}
+	
 	void Update()
 	{
 		if(shouldRefresh)
