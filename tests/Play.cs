@@ -73,5 +73,19 @@ public class Play
 		return ToMenu().Do("click Profile01_Button", "type Profile01_Input " + name, "press Return", "click OK", "wait 5");
 	}
 
+	/// <summary>A new game with the tutorial skipped: the hero on Island03.</summary>
+	public Play InWorld() { return NewGame().Do("click Btn_SkipTutorial", "wait 3"); }
+
+	public static MainControl Main { get { return Get<MainControl>("MainControl"); } }
+
+	public static AirplaneControl Plane(string name) { return Get<AirplaneControl>(name); }
+
+	/// <summary>Puts the airplane over an island and lands it there.</summary>
+	public Play LandAt(string plane, IslandManager.IslandRegistered island)
+	{
+		Player.WorldScenes.IslandData d = Player.WorldScenes.Islands.SelectMany(w => w).First(i => i.island == island);
+		return Do("move " + plane + " " + d.x + " 200 " + d.z, "enter " + island + "_Area with " + plane, "press L", "wait 4");
+	}
+
 	public static void NoErrors() { Assert.Empty(UnityEngine.Debug.errors); }
 }
