@@ -892,6 +892,9 @@ public class MainControl : MonoBehaviour {
 		// This assigns the array held by TransitionSettings rather than copying it, so both refer
 		// to the same array afterwards.
 		currentUnlockedAirplanes = TransitionSettings.Instance.TransitionAirplaneUnlockedAirplanes;
+		// The tower's offers are rebuilt for the airplanes carried over, so a mission that needs one
+		// of them is found below.
+		tower.ConfigureMissions();
 					
 		miniMap.gameObject.SetActive(true);
 		miniMap.SetTarget(_airplane.gameObject);

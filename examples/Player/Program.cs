@@ -87,7 +87,7 @@ namespace Player
 					break;
 				case "hold": Input.SetKey(Key(w[1]), true); break;
 				case "release": Input.SetKey(Key(w[1]), false); break;
-				case "axis": Input.SetAxis(w[1], float.Parse(w[2])); break;
+				case "axis": Input.SetAxis(string.Join(" ", w.Skip(1).Take(w.Length - 2)), float.Parse(w[w.Length - 1])); break;
 				case "mouse": Input.SetMouseButton(int.Parse(w[1]), w[2] == "down"); break;
 				case "click": Click(w[1]); break;
 				case "gui": GUI.Click(w[1], w.Length > 2 ? int.Parse(w[2]) : 1); Frames(1); break;
