@@ -38,6 +38,12 @@ public class FlightTests
 		play.Do("press Q");
 		Assert.False(jabiru.engineStarted);
 
+		Assert.False(Play.Shown("stallLight"));
+		play.Do("velocity Jabiru 10 0 0", "frames 2");
+		Assert.True(Play.Shown("stallLight"));
+		Assert.True(Play.Shown("wheelsLight"));
+		Assert.Equal((jabiru.airplaneMovement.altimeter).ToString("00.0"), Play.Text("txt_InAirplane_CurrentHeight"));
+
 		play.Do("press F2");
 		Assert.Equal(1, jabiru.currentCamera);
 		Assert.True(jabiru.thirdPersonCam.enabled);
