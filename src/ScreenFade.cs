@@ -12,7 +12,7 @@ public class ScreenFade : MonoBehaviour
 
 	public tk2dBaseSprite m_sprite;
 
-	public float fadeTime = 1f;
+	const float fadeTime = 1f;
 
 	public void FadeScreen(bool fadeToBlack)
 	{

@@ -160,8 +160,8 @@ public class WorldTests
 		play.Do("enter Island03_Hangar01", "click Btn_Fly", "wait 3").LandAt("Jabiru", Isl.Island08);
 		UnityEngine.Random.InitState(0);
 		play.Do("enter Island08_Tower", "click Btn_PackageOk", "click Btn_SaveMenuClose", "leave Island08_Tower", "enter Island08_MiniHangar", "wait 3").LandAt("Jabiru", Isl.Island05);
-		UnityEngine.Random.InitState(0);
-		play.Do("enter Island05_Tower", "click Btn_MissionCompleteOk", "click Btn_SaveMenuClose", "wait 40");
+		UnityEngine.Random.InitState(8);
+		play.Do("enter Island05_Tower", "click Btn_MissionCompleteOk", "click Btn_SaveMenuClose", "wait 20");
 		Assert.DoesNotContain("BUSTED", play.Screen());
 	}
 

@@ -6,9 +6,8 @@ public class tk2dTextMesh : MonoBehaviour
 {
 	public string text = string.Empty;
 	public Color color = Color.white;
-	/// <summary>The text last committed, which is what the mesh shows.</summary>
-	public string shownText { get; private set; }
-	public void Commit() { shownText = text; }
+	/// <summary>A real mesh rebuilds here; this one draws nothing.</summary>
+	public void Commit() { }
 }
 
 public class tk2dBaseSprite : MonoBehaviour
