@@ -74,7 +74,8 @@ namespace Player
 		/// <summary>Runs one command line; see the README for the list.</summary>
 		public void Run(string line)
 		{
-			string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			int comment = line.IndexOf(" #", StringComparison.Ordinal);
+			string[] w = (comment >= 0 ? line.Substring(0, comment) : line).Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
 			if (w.Length == 0 || w[0].StartsWith("#")) return;
 			string rest = string.Join(" ", w.Skip(1));
 			switch (w[0])
@@ -172,8 +173,8 @@ namespace Player
 		public void TypeText(string name, string text)
 		{
 			GameObject go = Find(name);
-			ButtonHelper click = go.GetComponentInChildren();
-			if (click != null) Click(click.gameObject.name);
+			for (int i = 0; i < go.transform.childCount; i++)
+				if (go.transform.GetChild(i).GetComponent<ButtonHelper>() != null) Click(go.transform.GetChild(i).gameObject.name);
 			tk2dUITextInput input = go.GetComponent<tk2dUITextInput>();
 			input.SetFocus(true);
 			input.Text = text;
@@ -214,31 +215,26 @@ namespace Player
 		public static object Get(string what)
 		{
 			string[] parts = what.Split(' ');
-			object value;
-			string[] path;
-			if (parts.Length == 2)
+			if (parts.Length == 1)
 			{
-				path = parts[1].Split('.');
-				GameObject go = Find(parts[0]);
-				value = go.GetType().GetMethod("GetComponent", Type.EmptyTypes).MakeGenericMethod(GameType(path[0])).Invoke(go, null);
+				string[] statics = parts[0].Split('.');
+				return Walk(GameType(statics[0]), null, statics.Skip(1).ToArray());
 			}
-			else
-			{
-				path = parts[0].Split('.');
-				value = null;
-				Type type = GameType(path[0]);
-				path[0] = null;
-				return Walk(type, null, path.Skip(1).ToArray());
-			}
-			return Walk(value.GetType(), value, path.Skip(1).ToArray());
+			string[] path = parts[1].Split('.');
+			object component = Component(Find(parts[0]), path[0]);
+			return Walk(component.GetType(), component, path.Skip(1).ToArray());
+		}
+
+		static object Component(GameObject go, string typeName)
+		{
+			return typeof(GameObject).GetMethod("GetComponent", Type.EmptyTypes).MakeGenericMethod(GameType(typeName)).Invoke(go, null);
 		}
 
 		/// <summary>Sets an inspector field, as the editor would: "Object Component.field value".</summary>
 		public static void Set(string objectName, string member, string value)
 		{
 			string[] path = member.Split('.');
-			GameObject go = Find(objectName);
-			object component = go.GetType().GetMethod("GetComponent", Type.EmptyTypes).MakeGenericMethod(GameType(path[0])).Invoke(go, null);
+			object component = Component(Find(objectName), path[0]);
 			FieldInfo field = component.GetType().GetField(path[1]);
 			field.SetValue(component, field.FieldType.IsEnum ? Enum.Parse(field.FieldType, value) : Convert.ChangeType(value, field.FieldType, CultureInfo.InvariantCulture));
 		}
@@ -261,19 +257,6 @@ namespace Player
 		static Type GameType(string name)
 		{
 			return typeof(MainControl).Assembly.GetType(name) ?? typeof(tk2dTextMesh).Assembly.GetType(name) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + name);
-		}
-	}
-
-	static class Extensions
-	{
-		public static ButtonHelper GetComponentInChildren(this GameObject go)
-		{
-			for (int i = 0; i < go.transform.childCount; i++)
-			{
-				ButtonHelper b = go.transform.GetChild(i).GetComponent<ButtonHelper>();
-				if (b != null) return b;
-			}
-			return null;
 		}
 	}
 }
