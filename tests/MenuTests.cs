@@ -132,6 +132,9 @@ public class MenuTests
 		Assert.Equal("Fastest", Play.Text("txtQuality"));
 		play.Do("click Btn_QualityDown");
 		Assert.Equal("Fantastic", Play.Text("txtQuality"));
+		play = new Play(play.prefsFile).ToMenu();
+		Assert.Equal("1280 x 800", Play.Text("txtResolution"));
+		Assert.Equal("Fantastic", Play.Text("txtQuality"));
 	}
 
 	[Fact]

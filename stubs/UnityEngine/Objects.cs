@@ -306,7 +306,6 @@ namespace UnityEngine
 			Time.Reset();
 			Input.Reset();
 			Screen.Reset();
-			QualitySettings.SetQualityLevel(3);
 			Debug.errors.Clear();
 		}
 

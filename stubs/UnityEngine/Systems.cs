@@ -164,19 +164,32 @@ namespace UnityEngine
 		};
 
 		public static Resolution currentResolution { get { return new Resolution(width, height); } }
-		public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; }
-		internal static void Reset() { width = 1280; height = 720; showCursor = true; }
-		static Screen() { Reset(); }
+
+		/// <summary>Kept for the next start, as the engine keeps it among the preferences.</summary>
+		public static void SetResolution(int w, int h, bool fullscreen)
+		{
+			width = w;
+			height = h;
+			PlayerPrefs.SetInt("Screenmanager Resolution Width", w);
+			PlayerPrefs.SetInt("Screenmanager Resolution Height", h);
+		}
+
+		internal static void Reset()
+		{
+			width = PlayerPrefs.GetInt("Screenmanager Resolution Width", 1280);
+			height = PlayerPrefs.GetInt("Screenmanager Resolution Height", 720);
+			showCursor = true;
+		}
 	}
 
 	public static class QualitySettings
 	{
-		private static int level = 3;
 		public static string[] names { get; } = { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" };
-		public static int GetQualityLevel() { return level; }
-		public static void SetQualityLevel(int index) { level = Mathf.Clamp(index, 0, names.Length - 1); }
-		public static void IncreaseLevel() { SetQualityLevel(level + 1); }
-		public static void DecreaseLevel() { SetQualityLevel(level - 1); }
+		/// <summary>Kept for the next start, as the engine keeps it among the preferences.</summary>
+		public static int GetQualityLevel() { return PlayerPrefs.GetInt("UnityGraphicsQuality", 3); }
+		public static void SetQualityLevel(int index) { PlayerPrefs.SetInt("UnityGraphicsQuality", Mathf.Clamp(index, 0, names.Length - 1)); }
+		public static void IncreaseLevel() { SetQualityLevel(GetQualityLevel() + 1); }
+		public static void DecreaseLevel() { SetQualityLevel(GetQualityLevel() - 1); }
 	}
 
 	public static class Application
