@@ -79,6 +79,15 @@ namespace Player
 			return Obj(name + "Blocker", button.transform);
 		}
 
+		/// <summary>A popup's button group: its first button confirms (PopUpOk), a second one declines (PopUpCancel).</summary>
+		public static GameObject PopUpGroup(string name, Transform popUp, MonoBehaviour hud, string ok, LocalizedStringsList.ID okLabel, string cancel = null, LocalizedStringsList.ID cancelLabel = default)
+		{
+			GameObject group = Obj(name, popUp);
+			Button(ok, group.transform, hud, "PopUpOk", okLabel);
+			if (cancel != null) Button(cancel, group.transform, hud, "PopUpCancel", cancelLabel);
+			return group;
+		}
+
 		public static tk2dUIScrollbar Slider(string name, Transform parent, MonoBehaviour target, string method)
 		{
 			tk2dUIScrollbar bar = Add<tk2dUIScrollbar>(name, parent);

@@ -89,12 +89,11 @@ namespace Player
 			hud.popUpScreen = Panel("PopUp", root);
 			hud.popUpTitle = Text("popUpTitle", hud.popUpScreen.transform);
 			hud.popUpMessage = Text("popUpMessage", hud.popUpScreen.transform);
-			GameObject ok = Obj("Group_Ok", hud.popUpScreen.transform);
-			Button("OK", ok.transform, hud, "PopUpOk", ID.ID_BTN_OK);
-			GameObject okCancel = Obj("Group_Ok_Cancel", hud.popUpScreen.transform);
-			Button("OK", okCancel.transform, hud, "PopUpOk", ID.ID_BTN_OK);
-			Button("Cancel", okCancel.transform, hud, "PopUpCancel", ID.ID_BTN_CANCEL);
-			hud.popUpButtonGroups = new[] { ok, okCancel };
+			hud.popUpButtonGroups = new[]
+			{
+				PopUpGroup("Group_Ok", hud.popUpScreen.transform, hud, "OK", ID.ID_BTN_OK),
+				PopUpGroup("Group_Ok_Cancel", hud.popUpScreen.transform, hud, "OK", ID.ID_BTN_OK, "Cancel", ID.ID_BTN_CANCEL)
+			};
 		}
 
 		/// <summary>Help pages: the first one shown, the others hidden until paged to.</summary>

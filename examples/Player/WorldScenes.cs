@@ -384,18 +384,14 @@ namespace Player
 			hud.popUpScreen = Panel("PopUp", root, false);
 			hud.popUpTitle = Text("popUpTitle", hud.popUpScreen.transform);
 			hud.popUpMessage = Text("popUpMessage", hud.popUpScreen.transform);
-			GameObject gOk = Obj("Group_Ok", hud.popUpScreen.transform);
-			Button("OK", gOk.transform, hud, "PopUpOk", ID.ID_BTN_OK);
-			GameObject gOkCancel = Obj("Group_Ok_Cancel", hud.popUpScreen.transform);
-			Button("OK", gOkCancel.transform, hud, "PopUpOk", ID.ID_BTN_OK);
-			Button("Cancel", gOkCancel.transform, hud, "PopUpCancel", ID.ID_BTN_CANCEL);
-			GameObject gYesNo = Obj("Group_Yes_No", hud.popUpScreen.transform);
-			Button("Yes", gYesNo.transform, hud, "PopUpOk", ID.ID_BTN_YES);
-			Button("No", gYesNo.transform, hud, "PopUpCancel", ID.ID_BTN_NO);
-			GameObject gRestart = Obj("Group_Restart_Quit", hud.popUpScreen.transform);
-			Button("Restart", gRestart.transform, hud, "PopUpOk", ID.ID_100);
-			Button("Quit", gRestart.transform, hud, "PopUpCancel", ID.ID_BTN_QUIT);
-			hud.popUpButtonGroups = new[] { gOk, gOkCancel, gYesNo, gRestart };
+			Transform popUp = hud.popUpScreen.transform;
+			hud.popUpButtonGroups = new[]
+			{
+				PopUpGroup("Group_Ok", popUp, hud, "OK", ID.ID_BTN_OK),
+				PopUpGroup("Group_Ok_Cancel", popUp, hud, "OK", ID.ID_BTN_OK, "Cancel", ID.ID_BTN_CANCEL),
+				PopUpGroup("Group_Yes_No", popUp, hud, "Yes", ID.ID_BTN_YES, "No", ID.ID_BTN_NO),
+				PopUpGroup("Group_Restart_Quit", popUp, hud, "Restart", ID.ID_100, "Quit", ID.ID_BTN_QUIT)
+			};
 
 			// Mission map and mission windows.
 			hud.missionFullMap = Panel("MissionMap", root, false);
