@@ -276,25 +276,6 @@ namespace UnityEngine
 
 		public static IEnumerable<GameObject> Objects { get { return objects.ToArray(); } }
 
-		/// <summary>Finds a live object by name, or by a path of names such as "Panel/Button".</summary>
-		public static GameObject Find(string path)
-		{
-			string[] parts = path.Split('/');
-			foreach (GameObject go in objects)
-			{
-				if (go.name != parts[parts.Length - 1]) continue;
-				Transform t = go.transform;
-				bool match = true;
-				for (int i = parts.Length - 2; i >= 0 && match; i--)
-				{
-					t = t.parent;
-					match = t != null && t.gameObject.name == parts[i];
-				}
-				if (match) return go;
-			}
-			return null;
-		}
-
 		/// <summary>Clears every object, the clock, input and the log, as a fresh start of the program.</summary>
 		public static void Reset()
 		{
@@ -417,6 +398,12 @@ namespace UnityEngine
 			return list;
 		}
 
+		/// <summary>The object's own scripts that are running, which the physics engine's messages reach.</summary>
+		private static IEnumerable<MonoBehaviour> Scripts(GameObject go)
+		{
+			return go.components.OfType<MonoBehaviour>().Where(b => b.Alive && b.isActiveAndEnabled).ToArray();
+		}
+
 		internal static void Wake(MonoBehaviour b)
 		{
 			b.awoken = true;
@@ -505,9 +492,9 @@ namespace UnityEngine
 		public static void Trigger(GameObject area, GameObject other, bool enter)
 		{
 			string message = enter ? "OnTriggerEnter" : "OnTriggerExit";
-			foreach (MonoBehaviour b in Subtree(area).Where(b => b.gameObject == area && b.isActiveAndEnabled))
+			foreach (MonoBehaviour b in Scripts(area))
 				Call(b, message, other.collider);
-			foreach (MonoBehaviour b in Subtree(other).Where(b => b.gameObject == other && b.isActiveAndEnabled))
+			foreach (MonoBehaviour b in Scripts(other))
 				Call(b, message, area.collider);
 		}
 
@@ -515,7 +502,7 @@ namespace UnityEngine
 		public static void Collide(GameObject body, Collider other, Collider ownPart)
 		{
 			Collision col = new Collision { collider = other, contacts = new[] { new ContactPoint { thisCollider = ownPart ?? body.collider, otherCollider = other } } };
-			foreach (MonoBehaviour b in Subtree(body).Where(b => b.gameObject == body && b.isActiveAndEnabled))
+			foreach (MonoBehaviour b in Scripts(body))
 				Call(b, "OnCollisionEnter", col);
 		}
 	}
