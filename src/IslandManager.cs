@@ -54,7 +54,7 @@ public class IslandManager : MonoBehaviour {
 			}
 		}
 
-		if (islandSize == IslandSize.Small) {
+		if (islandSize != IslandSize.Big) {
 				
 			switch(_airplane.airplaneType) {
 			
@@ -119,9 +119,9 @@ public class IslandManager : MonoBehaviour {
 				mainControl.hangar.airplanesInHangar[i].transform.position = hangarModelPivots[i].position;
 			}
 
-		} else if (islandSize == IslandSize.Small) {
+		} else if (islandSize != IslandSize.Big) {
 				
-			// On a small island only the landed airplane is placed at its pivot. The others are
+			// On any other island only the landed airplane is placed at its pivot. The others are
 			// moved far off-map and blocked from lifting off.
 			for(int i = 0; i < mainControl.hangar.airplanesInHangar.Length; i++) {
 				if(mainControl.hangar.airplanesInHangar[i].airplaneType == _airplane.airplaneType) {

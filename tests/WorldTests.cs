@@ -223,4 +223,21 @@ public class WorldTests
 		Assert.False(Play.Shown("HangarWindow"));
 		Assert.Same(Play.Plane("Jabiru"), Play.Main.hero.currentAirplane);
 	}
+
+	[Fact]
+	public void OnABaseOrLandmarkIslandTheMiniHangarBoardsTheAirplaneThatLandedThere()
+	{
+		Play play = new Play().InWorld();
+		Play.Main.UnlockAirplane(AirplaneControl.AirplaneType.Cessna);
+		Play.Main.currentIsland.ConfigureGates();
+		play.Do("enter Island03_Hangar02", "click Btn_Fly", "wait 3");
+		foreach (Isl island in new[] { Isl.Island05, Isl.Island09 })
+		{
+			play.LandAt("Cessna", island).Do("enter " + island + "_MiniHangar", "wait 3");
+			Assert.Same(Play.Plane("Cessna"), Play.Main.hero.currentAirplane);
+			Assert.True(Play.Plane("Cessna").playerControllingThis);
+			Assert.False(Play.Plane("Jabiru").playerControllingThis);
+		}
+		Play.NoErrors();
+	}
 }

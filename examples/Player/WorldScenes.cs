@@ -294,9 +294,8 @@ namespace Player
 			runway.AddComponent<LiftOffPermissions>();
 
 			island.missionTower = Area(n + "_Tower", go.transform, InteractionManager.InteractType.Tower, MainControl.PlaceRegister.MissionTower, 50, 0);
-			if (d.size == Size.Landmark)
-				return island;
-			island.fuelTank = Area(n + "_FuelTank", go.transform, InteractionManager.InteractType.Fuel, MainControl.PlaceRegister.FuelTank, -50, 0);
+			if (d.size != Size.Landmark)
+				island.fuelTank = Area(n + "_FuelTank", go.transform, InteractionManager.InteractType.Fuel, MainControl.PlaceRegister.FuelTank, -50, 0);
 			if (d.size == Size.Big)
 			{
 				island.island_Hangar_1 = Area(n + "_Hangar01", go.transform, InteractionManager.InteractType.Hangar, MainControl.PlaceRegister.Hangar_Airplane_Spot_1, 0, 80);
