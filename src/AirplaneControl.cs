@@ -1002,8 +1002,8 @@ public class AirplaneControl : MonoBehaviour
 			    transform.position.z > mainControl.worldTraveller.worldBoundaryUp.position.z ||
 			    transform.position.z < mainControl.worldTraveller.worldBoundaryDown.position.z ) {
 
-				// The warning pop-up shows once per excursion and is re-armed only after the plane
-				// comes back inside the bounds.
+				// The warning pop-up shows once per excursion; it and world travel are re-armed only
+				// after the plane comes back inside the bounds.
 				if( !this.airplaneTravelWarningShown ) {
 					this.airplaneTravelWarningShown = true;
 					this.inGameHud.SetPopUp( InGame_HUD.InGamePopUpSituations.AirplaneTravelWarning );
@@ -1014,6 +1014,7 @@ public class AirplaneControl : MonoBehaviour
 			}
 			else {
 				this.airplaneTravelWarningShown = false;
+				this.mainControl.worldTraveller.canTravel = true;
 			}
 
 			//Distance To change world
@@ -1042,6 +1043,7 @@ public class AirplaneControl : MonoBehaviour
 				}
 			else {
 				this.airplaneTravelWarningShown = false;
+				this.mainControl.worldTraveller.canTravel = true;
 			}
 
 			if ( ( (transform.position.x < mainControl.worldTraveller.worldBoundaryLeft.position.x - mainControl.worldTraveller.distanceToChangeWorld) && 

@@ -939,16 +939,8 @@ public class InGame_HUD : MonoBehaviour {
                 break;
             case InGamePopUpSituations.AirplaneCrashed:
                 mainControl.LoadGame();
-                // After a crash the previous world is reloaded when one is recorded; otherwise the
-                // scene now loaded is reloaded.
-                if (string.IsNullOrEmpty(MainControl.previousWorld))
-                {
-                    LoadingManager.nextLevel = Application.loadedLevelName;
-                }
-                else
-                {
-                    LoadingManager.nextLevel = MainControl.previousWorld;
-                }
+                // After a crash the world that holds the restored save's island is reloaded.
+                LoadingManager.nextLevel = mainControl.GetCurrentWorld();
 
                 Application.LoadLevel(MainControl.SCENE_NAMES[(int)MainControl.SceneNamesList.LoadScene]);
 
@@ -987,8 +979,7 @@ public class InGame_HUD : MonoBehaviour {
                 break;
             case InGamePopUpSituations.Save_Overwrite:
                 // After declining an overwrite the save menu is shown again so another slot can be
-                // picked.
-                MainControl.lastSaveSlot = MainControl.currentSaveSlot;
+                // picked; the slot being played stays as it was.
                 CallSaveGameMenu();
                 break;
         }

@@ -183,4 +183,31 @@ public class FlightTests
 		Assert.Contains("popUpMessage: THIS AIRPLANE CAN NOT FLY ANY FURTHER. TURN BACK!", play.Screen());
 		Play.NoErrors();
 	}
+
+	[Fact]
+	public void AfterATravelWarningTheNextEdgeTravelsOnceTheAirplaneIsBackInside()
+	{
+		Play play = new Play().InWorld();
+		Play.Main.UnlockAirplane(AirplaneControl.AirplaneType.Cessna);
+		Play.Main.currentIsland.ConfigureGates();
+		play.Do("enter Island03_Hangar01", "click Btn_Fly", "wait 3", "move Jabiru 9000 200 0", "frames 2", "click OK", "move Jabiru 0 200 0", "frames 2");
+		play.LandAt("Jabiru", Isl.Island03).Do("enter Island03_Hangar02", "click Btn_Fly", "wait 3", "press Q", "move Cessna 1000 300 8500", "frames 2", "wait 3");
+		Assert.Equal("WorldScene02", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void ACrashAfterASaveInTheNewWorldRestartsThereFromThatSave()
+	{
+		Play play = new Play().InWorld();
+		Play.Main.UnlockAirplane(AirplaneControl.AirplaneType.Cessna);
+		Play.Main.currentIsland.ConfigureGates();
+		play.Do("enter Island03_Hangar02", "click Btn_Fly", "wait 3", "press Q", "move Cessna 1000 300 8500", "frames 2", "wait 5");
+		play.LandAt("Cessna", Isl.Island04).Do("press Escape", "click Btn_PauseSave", "click OK");
+		string saved = DataControl.LoadGame(0, 0);
+		play.Do("enter Island04_MiniHangar", "wait 3", "collide Cessna", "wait 3.5", "click Restart", "wait 5");
+		Assert.Equal("WorldScene02", Application.loadedLevelName);
+		Assert.Equal(Isl.Island04, Play.Main.currentIsland.island);
+		Assert.Equal(saved, DataControl.LoadGame(0, 0));
+		Play.NoErrors();
+	}
 }

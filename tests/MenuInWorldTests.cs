@@ -52,6 +52,18 @@ public class MenuInWorldTests
 	}
 
 	[Fact]
+	public void ARefusedOverwriteLeavesTheSlotBeingPlayed()
+	{
+		Play play = new Play().InWorld().Do("enter Island03_Tower", "click MapIcon_Island05", "click Btn_Accept", "click OK", "click SaveSlot03", "click Btn_SaveGame");
+		Play.Main.ingameHud.CallSaveGameMenu();
+		play.Do("click SaveSlot01", "click Btn_SaveGame", "click No", "click Btn_SaveMenuClose");
+		Play.Main.hero.money = 4444;
+		play.Do("press Escape", "click Btn_PauseSave", "click OK");
+		Assert.DoesNotContain("|4444|", DataControl.LoadGame(0, 0));
+		Assert.Contains("|4444|", DataControl.LoadGame(0, 2));
+	}
+
+	[Fact]
 	public void TheFullMapShowsLandmarksAndWhereYouAre_ThenTheMissionsMarkers_AndTheMinimapFollowsInFlight()
 	{
 		Play play = new Play().InWorld().Do("press M");
