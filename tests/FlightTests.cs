@@ -6,11 +6,6 @@ using Isl = IslandManager.IslandRegistered;
 /// <summary>Flying, crashing, the world's edges and travel, played through the Player's scenes.</summary>
 public class FlightTests
 {
-	static Play Boarded(string hangar = "Island03_Hangar01")
-	{
-		return new Play().InWorld().Do("enter " + hangar, "click Btn_Fly", "wait 3");
-	}
-
 	[Fact]
 	public void BoardingThenEngineThrottleFuelHudCamerasAndControlSurfaces()
 	{
@@ -62,7 +57,7 @@ public class FlightTests
 	[Fact]
 	public void FuelBurnsFasterWithEachEngineLevel_AndAnEmptyTankStopsTheEngineForGood()
 	{
-		Play play = Boarded();
+		Play play = new Play().Boarded();
 		AirplaneControl jabiru = Play.Plane("Jabiru");
 		play.Do("press Q", "hold W", "wait 1");
 		float start = jabiru.currentFuel;
@@ -84,7 +79,7 @@ public class FlightTests
 	[Fact]
 	public void LandingNeedsTheWheelsOnTheGroundTheEngineOffAndLowSpeed()
 	{
-		Play play = Boarded();
+		Play play = new Play().Boarded();
 		AirplaneControl jabiru = Play.Plane("Jabiru");
 		play.Do("ground Jabiru off", "press L");
 		Assert.True(jabiru.playerControllingThis);
@@ -101,10 +96,7 @@ public class FlightTests
 	[Fact]
 	public void TheBonanzasGearRetractsOnlyInTheAir_OtherAirplanesHaveNone()
 	{
-		Play play = new Play().InWorld();
-		Play.Main.UnlockAirplane(AirplaneControl.AirplaneType.Bonanza);
-		Play.Main.currentIsland.ConfigureGates();
-		play.Do("enter Island03_Hangar03", "click Btn_Fly", "wait 3");
+		Play play = new Play().Boarded(AirplaneControl.AirplaneType.Bonanza);
 		AirplaneControl bonanza = Play.Plane("Bonanza");
 		Assert.True(Play.Shown("airplaneHud_LandingGearInfo"));
 		play.Do("press G", "wait 3");
@@ -121,7 +113,7 @@ public class FlightTests
 	[Fact]
 	public void ACollisionExplodesTheAirplane_GameOverRestartsFromTheLastSave()
 	{
-		Play play = Boarded();
+		Play play = new Play().Boarded();
 		Play.Main.hero.money = 5;
 		play.Do("collide Jabiru", "wait 3.5");
 		Assert.Contains("popUpTitle: GAME OVER", play.Screen());
@@ -136,7 +128,7 @@ public class FlightTests
 	[Fact]
 	public void ADropToTheWaterExplodes_AndGameOverCanQuitToTheMenu()
 	{
-		Play play = Boarded();
+		Play play = new Play().Boarded();
 		play.Do("move Jabiru 0 40 0", "wait 3.5", "click Quit", "wait 3");
 		Assert.Equal("StartScene", Application.loadedLevelName);
 	}
@@ -144,7 +136,7 @@ public class FlightTests
 	[Fact]
 	public void TheFirstAirplaneIsWarnedAtAnyEdgeAndLostBeyondIt()
 	{
-		Play play = Boarded();
+		Play play = new Play().Boarded();
 		play.Do("move Jabiru 0 200 8000", "frames 2");
 		Assert.Contains("popUpMessage: THIS AIRPLANE CAN NOT FLY ANY FURTHER. TURN BACK!", play.Screen());
 		play.Do("click OK", "move Jabiru 0 200 8500", "frames 2");
@@ -187,10 +179,9 @@ public class FlightTests
 	[Fact]
 	public void AfterATravelWarningTheNextEdgeTravelsOnceTheAirplaneIsBackInside()
 	{
-		Play play = new Play().InWorld();
+		Play play = new Play().Boarded();
 		Play.Main.UnlockAirplane(AirplaneControl.AirplaneType.Cessna);
-		Play.Main.currentIsland.ConfigureGates();
-		play.Do("enter Island03_Hangar01", "click Btn_Fly", "wait 3", "move Jabiru 9000 200 0", "frames 2", "click OK", "move Jabiru 0 200 0", "frames 2");
+		play.Do("move Jabiru 9000 200 0", "frames 2", "click OK", "move Jabiru 0 200 0", "frames 2");
 		play.LandAt("Jabiru", Isl.Island03).Do("enter Island03_Hangar02", "click Btn_Fly", "wait 3", "press Q", "move Cessna 1000 300 8500", "frames 2", "wait 3");
 		Assert.Equal("WorldScene02", Application.loadedLevelName);
 	}
@@ -198,10 +189,8 @@ public class FlightTests
 	[Fact]
 	public void ACrashAfterASaveInTheNewWorldRestartsThereFromThatSave()
 	{
-		Play play = new Play().InWorld();
-		Play.Main.UnlockAirplane(AirplaneControl.AirplaneType.Cessna);
-		Play.Main.currentIsland.ConfigureGates();
-		play.Do("enter Island03_Hangar02", "click Btn_Fly", "wait 3", "press Q", "move Cessna 1000 300 8500", "frames 2", "wait 5");
+		Play play = new Play().Boarded(AirplaneControl.AirplaneType.Cessna);
+		play.Do("press Q", "move Cessna 1000 300 8500", "frames 2", "wait 5");
 		play.LandAt("Cessna", Isl.Island04).Do("press Escape", "click Btn_PauseSave", "click OK");
 		string saved = DataControl.LoadGame(0, 0);
 		play.Do("enter Island04_MiniHangar", "wait 3", "collide Cessna", "wait 3.5", "click Restart", "wait 5");

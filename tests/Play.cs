@@ -76,6 +76,15 @@ public class Play
 	/// <summary>A new game with the tutorial skipped: the hero on Island03.</summary>
 	public Play InWorld() { return NewGame().Do("click Btn_SkipTutorial", "wait 3"); }
 
+	/// <summary>A new game with the airplane unlocked and boarded from its hangar on Island03.</summary>
+	public Play Boarded(AirplaneControl.AirplaneType type = AirplaneControl.AirplaneType.Jabiru)
+	{
+		InWorld();
+		Main.UnlockAirplane(type);
+		Main.currentIsland.ConfigureGates();
+		return Do("enter Island03_Hangar0" + (int)type, "click Btn_Fly", "wait 3");
+	}
+
 	public static MainControl Main { get { return Get<MainControl>("MainControl"); } }
 
 	public static AirplaneControl Plane(string name) { return Get<AirplaneControl>(name); }

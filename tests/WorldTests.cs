@@ -227,10 +227,7 @@ public class WorldTests
 	[Fact]
 	public void OnABaseOrLandmarkIslandTheMiniHangarBoardsTheAirplaneThatLandedThere()
 	{
-		Play play = new Play().InWorld();
-		Play.Main.UnlockAirplane(AirplaneControl.AirplaneType.Cessna);
-		Play.Main.currentIsland.ConfigureGates();
-		play.Do("enter Island03_Hangar02", "click Btn_Fly", "wait 3");
+		Play play = new Play().Boarded(AirplaneControl.AirplaneType.Cessna);
 		foreach (Isl island in new[] { Isl.Island05, Isl.Island09 })
 		{
 			play.LandAt("Cessna", island).Do("enter " + island + "_MiniHangar", "wait 3");
