@@ -183,7 +183,7 @@ public class AirplaneControl : MonoBehaviour
 
 		// The ground level is only updated if the downward ray hits; otherwise it stays at its
 		// previous value.
-		if( Physics.Raycast( groundRay, out groundHit, float.PositiveInfinity, LayerMask.NameToLayer( "Ground" ) ) ) {
+		if( Physics.Raycast( groundRay, out groundHit, float.PositiveInfinity, 1 << LayerMask.NameToLayer( "Ground" ) ) ) {
 			this.groundLevel = groundHit.point.y;
 		}
 	}

@@ -14,7 +14,7 @@ public class AirplaneExteriorMovements : MonoBehaviour {
 	public float sensibility= 1;//multiplier for the value of the movement to keep it fixed even when the variation is from Mouse movement
 	public bool invertMovement= false;//Used to invert the movements
 	public bool useClamp=false;
-	public float clampValue_Min = 10;
+	public float clampValue_Min = -10;
 	public float clampValue_Max = 10;
 	public float rudderAngle = 0;//The rudder can only move on x, this way the pivot it all messy, and that variable was created to help the pivot move as it should be
 	public AirplaneControl m_airplane;
@@ -137,9 +137,9 @@ public class AirplaneExteriorMovements : MonoBehaviour {
 				part_rotation=Vector3.zero;
 				part_rotation.x= rudderAngle;
 				// The mouse turn is applied first, then the Lerp below pulls the rudder back
-				// toward the fixed target.
+				// toward neutral.
 				part.RotateAround(part.transform.position, part.transform.up,movement*sensibility);// multiply sensibility to help see the mouse sensibility scale
-				part.localRotation=  Quaternion.Lerp(part.localRotation, Quaternion.Euler(part_rotation.x, Mathf.Clamp(part_rotation.y,clampValue_Min,clampValue_Max), part_rotation.z), 1 * Time.deltaTime * sensibility); //rotation of this propetie
+				part.localRotation=  Quaternion.Lerp(part.localRotation, Quaternion.Euler(part_rotation.x, useClamp ? Mathf.Clamp(part_rotation.y,clampValue_Min,clampValue_Max) : part_rotation.y, part_rotation.z), 1 * Time.deltaTime * sensibility); //rotation of this propetie
 				break;
 			//cases can be added as needed, IE. funnels rotating with the wind !
 		}

@@ -17,8 +17,9 @@ public class AirplaneHealth : MonoBehaviour {
 	}
 
 	void OnCollisionEnter(Collision col) {
-		// Uses the speed at the moment of contact, so a slow touch-down never destroys the plane.
-		if(m_airplane.rigidbody.velocity.magnitude > tolerance) {
+		// Uses the speed of the last frame before the contact, since the collision has already
+		// slowed the body here; a slow touch-down never destroys the plane.
+		if(currentSpeedMag > tolerance) {
 
 			Debug.Log ("BOOM!");
 

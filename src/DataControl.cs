@@ -24,6 +24,7 @@ public class DataControl : MonoBehaviour
 	public const string PLAYER_PREFS_SAVE_KEY_USED = "Used";
 	public const string PLAYER_PREFS_SAVE_KEY_MISSION_INFO = "MissionInfo";
 	public const string PLAYER_PREFS_SAVE_KEY_CURRENT_MISSION = "CurrentMission";
+	public const string PLAYER_PREFS_SAVE_KEY_CURRENT_MISSIONS = "CurrentMissions";
 	public const string PLAYER_PREFS_SAVE_KEY_CURRENT_MISSION_PACKAGE = "CurrentMissionPackageTaken";
 	public const string PLAYER_PREFS_SAVE_KEY_CURRENT_LANGUAGE = "CurrentLanguage";
 	public const string PLAYER_PREFS_SAVE_KEY_TUTORIAL = "TutorialDone";
@@ -144,9 +145,8 @@ public class DataControl : MonoBehaviour
 			{
 				missions[i].completedTimes = 0;
 			}
-			// Both branches yield true, so every loaded mission is marked available whatever flag
-			// was stored.
-			missions[i].missionAvailable = loadString.Split('|')[1] == "0" ? true : true;
+			// The stored flag is 1 for an available mission and 0 for one that is not.
+			missions[i].missionAvailable = loadString.Split('|')[1] == "1";
 		}
 	}
 	#endregion
@@ -163,10 +163,9 @@ public class DataControl : MonoBehaviour
 			saveString += currentMissionsIds[i] + (i == currentMissionsIds.Length - 1 ? string.Empty : "|");
 		}
 
-		// This shares its key with SaveCurrentMission, which writes an int there; the string and
-		// int forms are separate PlayerPrefs entries of different types.
+		// A key of its own, apart from the one SaveCurrentMission writes its int to.
 		PlayerPrefs.SetString(PLAYER_PREFS_SAVE_KEY_PROFILE + "_" + profileId + "_" + PLAYER_PREFS_SAVE_KEY_SAVEDATA + "_" + saveGameId + "_"
-			+ PLAYER_PREFS_SAVE_KEY_CURRENT_MISSION, saveString);
+			+ PLAYER_PREFS_SAVE_KEY_CURRENT_MISSIONS, saveString);
 	}
 
 	public static void SaveCurrentMissionPackage(int profileId, int saveGameId, bool packageTaken)
@@ -213,7 +212,7 @@ public class DataControl : MonoBehaviour
 			// A stored string with fewer fields than MAX_MISSIONS_ACCEPTED throws IndexOutOfRange
 			// here. The string is read and split again for each index.
 			currentMissionIds[j] = PlayerPrefs.GetString(PLAYER_PREFS_SAVE_KEY_PROFILE + "_" + profileId + "_" + PLAYER_PREFS_SAVE_KEY_SAVEDATA + "_" + saveGameId + "_"
-				+ PLAYER_PREFS_SAVE_KEY_CURRENT_MISSION, missionIds).Split('|')[j];
+				+ PLAYER_PREFS_SAVE_KEY_CURRENT_MISSIONS, missionIds).Split('|')[j];
 		}
 		return currentMissionIds;
 	}

@@ -102,7 +102,7 @@ public class HUD_Controller : MonoBehaviour {
 		fade.FadeScreen( false );
 		yield return null;
 		
-		txtLanguage.text = MainControl.LocalizedString[LocalizedStringsList.ID.ID_LANGUAGE_ENGLISH];
+		txtLanguage.text = MainControl.LocalizedString[MainControl.selectedLanguage == LocalizedStringsList.Lang.German ? LocalizedStringsList.ID.ID_LANGUAGE_GERMAN : MainControl.selectedLanguage == LocalizedStringsList.Lang.Portuguese ? LocalizedStringsList.ID.ID_LANGUAGE_PORTUGUESE : LocalizedStringsList.ID.ID_LANGUAGE_ENGLISH];
 		txtLanguage.Commit();
 		
 		// All panels are hidden first. lastPanel is then set so ChangePanel has a panel to

@@ -113,7 +113,7 @@ public class IslandManager : MonoBehaviour {
 				mainControl.hangar.airplanesInHangar[i].AllowLiftOff();
 
                 mainControl.hangar.airplanesInHangar[i].transform.rotation = Quaternion.Euler(0, 
-				                                                               hangarModelPivots[(int) _airplane.airplaneType - 1].rotation.eulerAngles.y,
+				                                                               hangarModelPivots[i].rotation.eulerAngles.y,
 				                                                               0);
 				
 				mainControl.hangar.airplanesInHangar[i].transform.position = hangarModelPivots[i].position;
@@ -228,7 +228,7 @@ public class IslandManager : MonoBehaviour {
 		
 		for(int i = 0; i < hangarGates.Length; i++) {
 			if(hangarGates[i] != null)
-				hangarGates[i].SetActive(isOpen);
+				hangarGates[i].SetActive(!isOpen);
 		}
 
 		if (island_Hangar_1 != null)

@@ -39,10 +39,10 @@ public sealed class LocalizedStringsList
 			Debug.LogError("Strings for language "+aLang.ToString()+" not found! Loading English");
 		}
 			
-		// Empty lines are dropped instead of kept as empty strings, so a blank line moves every
-		// later string up one index: lines "A", "", "B" give "B" index 1. Only '\n' splits, so a
-		// '\r' from Windows line endings stays at the end of each string.
-		strList = langAsset.text.Split(new char[]{'\n'}, StringSplitOptions.RemoveEmptyEntries);
+		// Empty lines are kept as empty strings, so every string stays at its line's index: lines
+		// "A", "", "B" give "B" index 2. Only '\n' splits, so a '\r' from Windows line endings
+		// stays at the end of each string.
+		strList = langAsset.text.Split(new char[]{'\n'}, StringSplitOptions.None);
 	}
 	
 	/// <summary>
@@ -60,7 +60,7 @@ public sealed class LocalizedStringsList
 	}
 	
 	/// <summary>
-	/// This is the number of non-empty lines last loaded, which all instances share.
+	/// This is the number of lines last loaded, which all instances share.
 	/// </summary>
 	public int Length
 	{

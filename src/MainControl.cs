@@ -856,6 +856,7 @@ public class MainControl : MonoBehaviour {
 		_airplane.onHangar = false;
 
 		_airplane.GetComponent<Rigidbody>().isKinematic = false;
+		_airplane.GetComponent<Rigidbody>().velocity = TransitionSettings.Instance.TransitionAirplaneVelocity;
 
 		_airplane.playerControllingThis = true;
 

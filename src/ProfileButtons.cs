@@ -164,8 +164,8 @@ public class ProfileButtons : MonoBehaviour
 		}
 
 	
-		// if the user hit the Enter key, shows the window to confirm the profile creation
-		if(Input.GetKeyDown(KeyCode.KeypadEnter) || Input.GetKeyDown(KeyCode.Return))
+		// if the user hit the Enter key in this empty slot's input, shows the window to confirm the profile creation
+		if((Input.GetKeyDown(KeyCode.KeypadEnter) || Input.GetKeyDown(KeyCode.Return)) && !exists && txtInput.IsFocus)
 		{
 			isSaveButtonClicked = true;
 			CallProfileSavingConfirmation();

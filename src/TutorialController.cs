@@ -207,8 +207,10 @@ public class TutorialController : MonoBehaviour
 		case 20 :
 			message = MainControl.LocalizedString[LocalizedStringsList.ID.ID_TUTORIAL_19];
 			ShowTutorialMessage(message);
-			// Last step: shows the final message and then finishes the tutorial through
-			// SkipTutorial.
+			// Last step: shows the final message and, once the player has closed it, finishes the
+			// tutorial through SkipTutorial.
+			while(tutorialScreen.activeSelf)
+				yield return null;
 			SkipTutorial();
 			break;
 		}

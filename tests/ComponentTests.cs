@@ -59,11 +59,10 @@ public class ComponentTests
 	{
 		Play play = new Play().InWorld();
 		AirplaneControl cessna = Play.Plane("Cessna");
-		cessna.rigidbody.velocity = new Vector3(0, 0, 40);
-		play.Do("collide Cessna");
+		play.Do("velocity Cessna 0 -40 0", "frames 1", "collide Cessna");
 		Assert.True(cessna);
-		cessna.rigidbody.velocity = new Vector3(0, 0, 60);
-		play.Do("collide Cessna");
+		// The impact has already slowed the body when the collision is reported.
+		play.Do("velocity Cessna 0 -60 0", "frames 1", "velocity Cessna 0 0 0", "collide Cessna");
 		Assert.False(cessna);
 	}
 
@@ -163,6 +162,8 @@ public class ComponentTests
 		Assert.Equal(-1, Play.Get<AirplaneExteriorMovements>("Jabiru_Rudder").movement);
 		play.Do("release A", "hold D", "frames 2");
 		Assert.Equal(1, Play.Get<AirplaneExteriorMovements>("Jabiru_Rudder").movement);
+		play.Do("release D", "wait 1");
+		Assert.Equal(0f, Play.Get<Transform>("Jabiru_Rudder").localRotation.eulerAngles.y, 1);
 	}
 
 	[Fact]
@@ -264,8 +265,10 @@ public class ComponentTests
 		Assert.Equal(-1, DataControl.LoadCurrentMission(2, 3));
 		Assert.True(DataControl.LoadCurrentMissionPackage(2, 4));
 		mission.completedTimes = 0;
+		mission.missionAvailable = true;
 		DataControl.LoadMissions(new System.Collections.Generic.List<InteractMission> { mission }, 2, 4);
 		Assert.Equal(3, mission.completedTimes);
+		Assert.False(mission.missionAvailable);
 		Assert.Equal((int)LocalizedStringsList.Lang.German, DataControl.LoadLanguage());
 		DataControl.LoadOptions();
 		Assert.Equal(0.25f, MainControl.volume_Music);
@@ -284,10 +287,16 @@ public class ComponentTests
 		foreach (LocalizedStringsList.Lang lang in new[] { LocalizedStringsList.Lang.English, LocalizedStringsList.Lang.German, LocalizedStringsList.Lang.Portuguese })
 		{
 			MainControl.LocalizedString = new LocalizedStringsList(lang);
-			Assert.Equal(Enum.GetValues(typeof(LocalizedStringsList.ID)).Length, MainControl.LocalizedString.Length);
+			// One line for each ID, then the empty text after the last line's LF.
+			Assert.Equal(Enum.GetValues(typeof(LocalizedStringsList.ID)).Length + 1, MainControl.LocalizedString.Length);
 			foreach (MainControl.Packages p in Enum.GetValues(typeof(MainControl.Packages)).Cast<MainControl.Packages>().Skip(1))
 				Assert.False(string.IsNullOrWhiteSpace(MainControl.GetPackageName(p)), lang + " " + p);
 		}
 		Assert.Empty(UnityEngine.Debug.errors);
+		// A blank line keeps every later string at its own line's index.
+		string file = Path.Combine(AppContext.BaseDirectory, "Resources", "LocalizedStrings", "Strings_FRA.txt");
+		File.WriteAllText(file, "Oui\n\nNon\n");
+		try { Assert.Equal("Non", new LocalizedStringsList(LocalizedStringsList.Lang.French)[2]); }
+		finally { File.Delete(file); }
 	}
 }

@@ -157,7 +157,7 @@ public class FlightTests
 		play.Do("enter Island03_Hangar02", "click Btn_Fly", "wait 3");
 		main.hangar.airplanesInHangar[1].m_upgrades[MainControl.UPGRADE_SPEED].upgradeLevel = AirplaneUpgrades.UpgradeLevel.Level_1;
 		main.hangar.airplanesInHangar[1].currentFuel = 200;
-		play.Do("press Q", "hold W", "wait 1", "release W", "press F2", "move Cessna 1000 300 8500", "frames 2");
+		play.Do("press Q", "hold W", "wait 1", "release W", "press F2", "velocity Cessna 0 0 60", "move Cessna 1000 300 8500", "frames 2");
 		Assert.Equal("LoadScene", Application.loadedLevelName);
 		play.Do("wait 2");
 		Assert.Equal("WorldScene02", Application.loadedLevelName);
@@ -165,6 +165,7 @@ public class FlightTests
 		Assert.True(cessna.engineStarted);
 		Assert.True(cessna.playerControllingThis);
 		Assert.True(cessna.airplaneMovement.motorforce > 300);
+		Assert.InRange(cessna.rigidbody.velocity.z, 40, 60);
 		Assert.Equal(1, cessna.currentCamera);
 		Assert.Equal(AirplaneUpgrades.UpgradeLevel.Level_1, cessna.m_upgrades[MainControl.UPGRADE_SPEED].upgradeLevel);
 		Assert.InRange(cessna.currentFuel, 199f, 200f);

@@ -9,7 +9,9 @@ public class MenuTests
 	[Fact]
 	public void CreatingAProfileStoresItAndStartsANewGameInSlotOneInWorldOne()
 	{
-		Play play = new Play().NewGame("Ana");
+		Play play = new Play().ToMenu().Do("press Return");
+		Assert.DoesNotContain("popUpTitle", play.Screen());
+		play.NewGame("Ana");
 		Assert.Equal("WorldScene01", Application.loadedLevelName);
 		Assert.Equal(new[] { "Ana" }, DataControl.LoadProfiles().Where(p => p != MainControl.DEFAULT_PROFILE_TITLE));
 		Assert.EndsWith("|Ana|" + MainControl.lastSaveDate, DataControl.LoadGame(0, 0));

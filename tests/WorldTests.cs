@@ -51,6 +51,10 @@ public class WorldTests
 		Assert.StartsWith("Fly to the pick-up island", Play.Text("tutorialMessage"));
 		play.Do("click Btn_TutorialClose", "wait 1");
 		Assert.Equal(20, TutorialController.currentStep);
+		Assert.StartsWith("The tutorial is over", Play.Text("tutorialMessage"));
+		Assert.True(Play.Shown("TutorialScreen"));
+		Assert.False(TutorialController.TUTORIAL_DONE);
+		play.Do("click Btn_TutorialClose");
 		Assert.True(TutorialController.TUTORIAL_DONE);
 		Assert.True(DataControl.LoadTutorialSettings(0));
 		Play.NoErrors();
