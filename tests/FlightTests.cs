@@ -197,7 +197,9 @@ public class FlightTests
 		play.Do("enter Island04_MiniHangar", "wait 3", "collide Cessna", "wait 3.5", "click Restart", "wait 5");
 		Assert.Equal("WorldScene02", Application.loadedLevelName);
 		Assert.Equal(Isl.Island04, Play.Main.currentIsland.island);
-		Assert.Equal(saved, DataControl.LoadGame(0, 0));
+		// The restored world saves again on its start, so only the wall-clock date may differ.
+		string kept = DataControl.LoadGame(0, 0);
+		Assert.Equal(saved.Remove(saved.LastIndexOf('|')), kept.Remove(kept.LastIndexOf('|')));
 		Play.NoErrors();
 	}
 }
