@@ -60,7 +60,8 @@ public sealed class LocalizedStringsList
 	}
 	
 	/// <summary>
-	/// This is the number of lines last loaded, which all instances share.
+	/// This is the number of strings last loaded, which all instances share; a text that ends in
+	/// '\n' counts one empty string after its last line.
 	/// </summary>
 	public int Length
 	{
