@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using System.Collections.Generic;
 
 public class HUD_Controller : MonoBehaviour {
 	
@@ -73,8 +72,6 @@ public class HUD_Controller : MonoBehaviour {
 	
 	public ScreenFade fade;
 	private bool loadAfterFade = false;
-	
-	private static Dictionary<string, int> de;
 	
 	private void OnEnable()
 	{
