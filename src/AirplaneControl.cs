@@ -1060,13 +1060,12 @@ public class AirplaneControl : MonoBehaviour
 		if ( mainControl.worldTraveller.canTravel == true ) {
 			if( mainControl.worldTraveller.exitRight ) {
 				if ( transform.position.x > mainControl.worldTraveller.worldBoundaryRight.position.x + mainControl.worldTraveller.distanceToChangeWorld ) {
-					// The game is saved and the previous scene recorded before loading. Scene
-					// index 1 is loaded first as the loading screen, and it reads nextLevel to
-					// continue.
+					// The game is saved and the previous scene recorded before loading. The
+					// loading scene is loaded first, and it reads nextLevel to continue.
 					mainControl.SaveGameForTransition( this.airplaneType );
 					MainControl.previousWorld = Application.loadedLevelName;
 					LoadingManager.nextLevel = MainControl.SCENE_NAMES[ (int)mainControl.worldTraveller.nextWorldRight ];
-					Application.LoadLevel( MainControl.SCENE_NAMES[ 1 ] );
+					Application.LoadLevel( MainControl.SCENE_NAMES[ (int)MainControl.SceneNamesList.LoadScene ] );
 					// Returns right after the load request so no other exit or boundary check runs
 					// this frame.
 					return;
@@ -1077,7 +1076,7 @@ public class AirplaneControl : MonoBehaviour
 					mainControl.SaveGameForTransition( this.airplaneType );
 					MainControl.previousWorld = Application.loadedLevelName;
 					LoadingManager.nextLevel = MainControl.SCENE_NAMES[ (int)mainControl.worldTraveller.nextWorldLeft ];
-					Application.LoadLevel( MainControl.SCENE_NAMES[ 1 ] );
+					Application.LoadLevel( MainControl.SCENE_NAMES[ (int)MainControl.SceneNamesList.LoadScene ] );
 					return;
 				}
 			}
@@ -1086,7 +1085,7 @@ public class AirplaneControl : MonoBehaviour
 					mainControl.SaveGameForTransition( this.airplaneType );
 					MainControl.previousWorld = Application.loadedLevelName;
 					LoadingManager.nextLevel = MainControl.SCENE_NAMES[ (int)mainControl.worldTraveller.nextWorldUp ];
-					Application.LoadLevel( MainControl.SCENE_NAMES[ 1 ] );
+					Application.LoadLevel( MainControl.SCENE_NAMES[ (int)MainControl.SceneNamesList.LoadScene ] );
 					return;
 				}
 			}
@@ -1095,7 +1094,7 @@ public class AirplaneControl : MonoBehaviour
 					mainControl.SaveGameForTransition( this.airplaneType );
 					MainControl.previousWorld = Application.loadedLevelName;
 					LoadingManager.nextLevel = MainControl.SCENE_NAMES[ (int)mainControl.worldTraveller.nextWorldDown ];
-					Application.LoadLevel( MainControl.SCENE_NAMES[ 1 ] );
+					Application.LoadLevel( MainControl.SCENE_NAMES[ (int)MainControl.SceneNamesList.LoadScene ] );
 					return;
 				}
 			}

@@ -138,10 +138,9 @@ public class HUD_Controller : MonoBehaviour {
 			return;
 		}
 		
-		// Loads the scene at index 1 and hands the scene at index 2 to LoadingManager as the next
-		// level.
-		LoadingManager.nextLevel = MainControl.SCENE_NAMES[2];
-		Application.LoadLevel( MainControl.SCENE_NAMES[1] );
+		// Loads the loading scene and hands the first world to LoadingManager as the next level.
+		LoadingManager.nextLevel = MainControl.SCENE_NAMES[(int)MainControl.SceneNamesList.WorldScene01];
+		Application.LoadLevel( MainControl.SCENE_NAMES[(int)MainControl.SceneNamesList.LoadScene] );
 	}
 	
 	public void CallProfiles(){

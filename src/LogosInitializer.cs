@@ -59,12 +59,12 @@ public class LogosInitializer : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// SCENE_NAMES[1] is loaded first and SCENE_NAMES[0] is queued as LoadingManager.nextLevel for
+	/// The loading scene is loaded first and the start scene is queued as LoadingManager.nextLevel for
 	/// that scene to load after its fade.
 	/// </summary>
 	private void GoToStartScene()
 	{
-		LoadingManager.nextLevel = MainControl.SCENE_NAMES[0];
-		Application.LoadLevel(MainControl.SCENE_NAMES[1]);
+		LoadingManager.nextLevel = MainControl.SCENE_NAMES[(int)MainControl.SceneNamesList.StartScene];
+		Application.LoadLevel(MainControl.SCENE_NAMES[(int)MainControl.SceneNamesList.LoadScene]);
 	}	
 }

@@ -265,7 +265,7 @@ public class MainControl : MonoBehaviour {
     public static float[] AIRPLANE_PRICES = { 0, 87750, 100500 };
 
     public static AirplaneControl.AirplaneType lastAirplaneUsed = AirplaneControl.AirplaneType.Jabiru;
-	public static string currentWorld = SCENE_NAMES[2];
+	public static string currentWorld = SCENE_NAMES[(int)SceneNamesList.WorldScene01];
 	public static bool FREEZE_PLAYER = true;
 	public static PlaceRegister lastPlaceActive = PlaceRegister.None;
 	
@@ -429,7 +429,7 @@ public class MainControl : MonoBehaviour {
 		LocalizedString = new LocalizedStringsList(selectedLanguage);
 		// On the start scene, tutorial and transition state left over from a previous session is
 		// cleared.
-		if(Application.loadedLevelName == SCENE_NAMES[0])
+		if(Application.loadedLevelName == SCENE_NAMES[(int)SceneNamesList.StartScene])
 		{
 			TutorialController.TUTORIAL_DONE = false;
 			onWorldTransition = false;
@@ -457,23 +457,23 @@ public class MainControl : MonoBehaviour {
 	
 	public static void SetCurrentGameState() 
 	{
-		if (Application.loadedLevelName == SCENE_NAMES[0]) 
+		if (Application.loadedLevelName == SCENE_NAMES[(int)SceneNamesList.StartScene]) 
 		{
 			currentGameState = Game_States.Start;
 		} 
-		else if (Application.loadedLevelName == SCENE_NAMES[1]) 
+		else if (Application.loadedLevelName == SCENE_NAMES[(int)SceneNamesList.LoadScene]) 
 		{
 			currentGameState = Game_States.Loading;
 		} 
-		else if (Application.loadedLevelName == SCENE_NAMES[2]) 
+		else if (Application.loadedLevelName == SCENE_NAMES[(int)SceneNamesList.WorldScene01]) 
 		{
 			currentGameState = Game_States.Gameplay;
 		} 
-		else if (Application.loadedLevelName == SCENE_NAMES[3]) 
+		else if (Application.loadedLevelName == SCENE_NAMES[(int)SceneNamesList.WorldScene02]) 
 		{
 			currentGameState = Game_States.Gameplay;		
 		} 
-		else if (Application.loadedLevelName == SCENE_NAMES[4]) 
+		else if (Application.loadedLevelName == SCENE_NAMES[(int)SceneNamesList.WorldScene03]) 
 		{
 			currentGameState = Game_States.Gameplay;
 		} 
@@ -496,7 +496,7 @@ public class MainControl : MonoBehaviour {
 		// Waits one frame so other objects finish their own Start before scene state is
 		// configured.
 		yield return null;
-		if(Application.loadedLevelName != SCENE_NAMES[0])
+		if(Application.loadedLevelName != SCENE_NAMES[(int)SceneNamesList.StartScene])
 		{
 			
 			// On a transition the world is the scene just loaded. Otherwise the world is derived
@@ -565,9 +565,9 @@ public class MainControl : MonoBehaviour {
     {
         // WORLD 1 SETTINGS
 
-        if (currentWorld == SCENE_NAMES[2])
+        if (currentWorld == SCENE_NAMES[(int)SceneNamesList.WorldScene01])
         {
-			if (previousWorld == SCENE_NAMES[3])
+			if (previousWorld == SCENE_NAMES[(int)SceneNamesList.WorldScene02])
             {
 				TransitionInfo transitionInfoWorld1 = GetTransitionByType(TransitionInfo.TransitionType.World01_x_World02);
 				TransitionInfo transitionInfoWorld2 = GetTransitionByType(TransitionInfo.TransitionType.World02_x_World01);
@@ -598,10 +598,10 @@ public class MainControl : MonoBehaviour {
 				return worldTraveller.worldBoundaryUp;
             }
 
-        } else if (currentWorld == SCENE_NAMES[3]) // WORLD 2 SETTINGS
+        } else if (currentWorld == SCENE_NAMES[(int)SceneNamesList.WorldScene02]) // WORLD 2 SETTINGS
         {
 
-			if (previousWorld == SCENE_NAMES[2])
+			if (previousWorld == SCENE_NAMES[(int)SceneNamesList.WorldScene01])
             {
 				TransitionInfo transitionInfoWorld2 = GetTransitionByType(TransitionInfo.TransitionType.World02_x_World01);
                 TransitionInfo transitionInfoWorld1 = GetTransitionByType(TransitionInfo.TransitionType.World01_x_World02);
@@ -630,7 +630,7 @@ public class MainControl : MonoBehaviour {
 
 				return worldTraveller.worldBoundaryDown;
             
-            } else if (previousWorld == SCENE_NAMES[4])
+            } else if (previousWorld == SCENE_NAMES[(int)SceneNamesList.WorldScene03])
             {
                 TransitionInfo transitionInfoWorld2 = GetTransitionByType(TransitionInfo.TransitionType.World02_x_World03);
                 TransitionInfo transitionInfoWorld3 = GetTransitionByType(TransitionInfo.TransitionType.World03_x_World02);
@@ -667,9 +667,9 @@ public class MainControl : MonoBehaviour {
                 return worldTraveller.worldBoundaryLeft;            
             }
 
-        } else if (currentWorld == SCENE_NAMES[4]) // WORLD 3 SETTINGS
+        } else if (currentWorld == SCENE_NAMES[(int)SceneNamesList.WorldScene03]) // WORLD 3 SETTINGS
         {
-			if (previousWorld == SCENE_NAMES[3])
+			if (previousWorld == SCENE_NAMES[(int)SceneNamesList.WorldScene02])
             {
                 TransitionInfo transitionInfoWorld3 = GetTransitionByType(TransitionInfo.TransitionType.World03_x_World02);
                 TransitionInfo transitionInfoWorld2 = GetTransitionByType(TransitionInfo.TransitionType.World02_x_World03);
@@ -1067,7 +1067,7 @@ public class MainControl : MonoBehaviour {
 	
 	public string GetCurrentWorld()
 	{
-		string result = SCENE_NAMES[2];
+		string result = SCENE_NAMES[(int)SceneNamesList.WorldScene01];
 		
 		// Islands outside these groups fall back to the first world scene.
 		switch (lastIsland) 
@@ -1076,19 +1076,19 @@ public class MainControl : MonoBehaviour {
 		case IslandManager.IslandRegistered.Island05:
 		case IslandManager.IslandRegistered.Island08:
 		case IslandManager.IslandRegistered.Island09:
-			result = SCENE_NAMES[2];
+			result = SCENE_NAMES[(int)SceneNamesList.WorldScene01];
 			break;
 		case IslandManager.IslandRegistered.Island04:
 		case IslandManager.IslandRegistered.Island07:
 		case IslandManager.IslandRegistered.Island10:
 		case IslandManager.IslandRegistered.Island11:
-			result = SCENE_NAMES[3];
+			result = SCENE_NAMES[(int)SceneNamesList.WorldScene02];
 			break;
 		case IslandManager.IslandRegistered.Island01:
 		case IslandManager.IslandRegistered.Island02:
 		case IslandManager.IslandRegistered.Island06:
 		case IslandManager.IslandRegistered.Island12:
-			result = SCENE_NAMES[4];
+			result = SCENE_NAMES[(int)SceneNamesList.WorldScene03];
 			break;
 		}
 		

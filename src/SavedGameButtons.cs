@@ -110,9 +110,9 @@ public class SavedGameButtons : MonoBehaviour
 		LoadingManager.nextLevel = MainControl.currentWorld;
 		
 		
-		// The target world is passed on through LoadingManager.nextLevel, and then the scene at
-		// index 1 of SCENE_NAMES is loaded.
-		Application.LoadLevel(MainControl.SCENE_NAMES[1]);
+		// The target world is passed on through LoadingManager.nextLevel, and then the loading scene
+		// is loaded.
+		Application.LoadLevel(MainControl.SCENE_NAMES[(int)MainControl.SceneNamesList.LoadScene]);
 		
 	}
 	
