@@ -1589,11 +1589,11 @@ public class MainControl : MonoBehaviour {
         }
         for (int i = 0; i < cessnaUpgradeLevels.Length; i++)
         {
-            cessnaUpgradeLevels[i] = int.Parse(saveGameData.Split('|')[3 + i]);
+            cessnaUpgradeLevels[i] = int.Parse(saveGameData.Split('|')[cessnaUpgradeFuelLvlIdx + i]);
         }
         for (int i = 0; i < bonanzaUpgradeLevels.Length; i++)
         {
-            bonanzaUpgradeLevels[i] = int.Parse(saveGameData.Split('|')[6 + i]);
+            bonanzaUpgradeLevels[i] = int.Parse(saveGameData.Split('|')[bonanzaUpgradeFuelLvlIdx + i]);
         }
         
         lastPlayerMoney = float.Parse(saveGameData.Split('|')[playerMoneyIdx]);

@@ -41,7 +41,7 @@ public class SaveSlotButtons : MonoBehaviour {
 			txt_ProfileName.text = MainControl.profiles[profile_Slot];
 			// The date is field 20 of the pipe-separated save record. A record with fewer than 21
 			// fields throws IndexOutOfRangeException.
-			txt_SavedDate.text = MainControl.savedGames[m_slot].Split('|')[20];
+			txt_SavedDate.text = MainControl.savedGames[m_slot].Split('|')[MainControl.saveDateTimeIdx];
 		}
 		else
 		{

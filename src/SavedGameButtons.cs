@@ -55,7 +55,7 @@ public class SavedGameButtons : MonoBehaviour
 		if(exists)
 		{
 			txt_ProfileName.text = MainControl.profiles[profile_Slot];
-			txt_SavedDate.text = MainControl.savedGames[m_slot].Split('|')[20];
+			txt_SavedDate.text = MainControl.savedGames[m_slot].Split('|')[MainControl.saveDateTimeIdx];
 		}
 		else
 		{
