@@ -350,7 +350,7 @@ public class AirplaneControl : MonoBehaviour
 				}
 			}
 			if( GUI.Button( new Rect( Screen.width / 2 + 175, 475, 25, 35 ), "+" ) ) {
-				if ( (int)m_upgrades[ MainControl.UPGRADE_FUEL_TANK ].upgradeLevel < 3 ) {
+				if ( (int)m_upgrades[ MainControl.UPGRADE_FUEL_TANK ].upgradeLevel < MainControl.MAX_UPGRADE_LEVEL ) {
 
 					m_upgrades[ MainControl.UPGRADE_FUEL_TANK ].upgradeLevel++;
 					this.SetUpgrades();
@@ -366,7 +366,7 @@ public class AirplaneControl : MonoBehaviour
 				}
 			}
 			if( GUI.Button( new Rect( Screen.width / 2 + 175, 510, 25, 35 ), "+" ) ) {
-				if ( (int)m_upgrades[ MainControl.UPGRADE_ENGINE ].upgradeLevel < 3 ) {
+				if ( (int)m_upgrades[ MainControl.UPGRADE_ENGINE ].upgradeLevel < MainControl.MAX_UPGRADE_LEVEL ) {
 					
 					m_upgrades[ MainControl.UPGRADE_ENGINE ].upgradeLevel++;
 					this.SetUpgrades();
@@ -382,7 +382,7 @@ public class AirplaneControl : MonoBehaviour
 				}
 			}
 			if( GUI.Button( new Rect( Screen.width / 2 + 175, 545, 25, 35 ), "+" ) ) {
-				if ( (int)m_upgrades[ MainControl.UPGRADE_SPEED ].upgradeLevel < 3 ) {
+				if ( (int)m_upgrades[ MainControl.UPGRADE_SPEED ].upgradeLevel < MainControl.MAX_UPGRADE_LEVEL ) {
 					
 					m_upgrades[ MainControl.UPGRADE_SPEED ].upgradeLevel++;
 					this.SetUpgrades();

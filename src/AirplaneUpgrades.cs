@@ -31,10 +31,10 @@ public class AirplaneUpgrades : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Stops at Level_3 (value 3), so the arrays are never indexed past their last slot.
+	/// Stops at MAX_UPGRADE_LEVEL, so the arrays are never indexed past their last slot.
 	/// </summary>
 	public void LevelUp() {
-        if((int)upgradeLevel < 3)
+        if((int)upgradeLevel < MainControl.MAX_UPGRADE_LEVEL)
             upgradeLevel = (UpgradeLevel)((int)upgradeLevel + 1);
 	}
 
