@@ -944,9 +944,8 @@ public class MainControl : MonoBehaviour {
 		yield return new WaitForSeconds(1f);
 		if(!TutorialController.TUTORIAL_DONE)
 		{
-			// Compares the tutorial step with the save-index constant bonanzaUnlockedIdx, whose
-			// value is 12.
-			if(TutorialController.currentStep == bonanzaUnlockedIdx)
+			// Boarding an airplane at tutorial step 12 moves the tutorial on.
+			if(TutorialController.currentStep == 12)
             {
                 if (TutorialController.TutorialNextStep != null)
 					TutorialController.TutorialNextStep();
