@@ -209,7 +209,7 @@ public class AirplaneControl : MonoBehaviour
 		inGameHud.SetAirplaneVolumes( true );
 		// The landing gear HUD is shown only for the Bonanza, the only type that can toggle its
 		// gear.
-		inGameHud.ToggleLandingGearHud( airplaneType == AirplaneType.Bonanza ? true : false );
+		inGameHud.ToggleLandingGearHud( airplaneType == AirplaneType.Bonanza );
 		// Engine Audiosources go on Airplane
 		engineaudiosource.mute = false;
 		engineaudiosourcestarting.mute = false;

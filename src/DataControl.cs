@@ -177,7 +177,7 @@ public class DataControl : MonoBehaviour
 	public static bool LoadCurrentMissionPackage(int profileId, int saveGameId)
 	{
 		return PlayerPrefs.GetInt(PLAYER_PREFS_SAVE_KEY_PROFILE + "_" + profileId + "_" + PLAYER_PREFS_SAVE_KEY_SAVEDATA + "_" + saveGameId + "_"
-			+ PLAYER_PREFS_SAVE_KEY_CURRENT_MISSION_PACKAGE, 0) == 1 ? true : false;
+			+ PLAYER_PREFS_SAVE_KEY_CURRENT_MISSION_PACKAGE, 0) == 1;
 	}
 
 	public static void SaveCurrentMission(int currentMissionInfo, int profileId, int saveGameId)
@@ -261,6 +261,6 @@ public class DataControl : MonoBehaviour
 		int tutorialSaveValue = PlayerPrefs.GetInt(PLAYER_PREFS_SAVE_KEY_PROFILE + "_" + profileId + "_" + PLAYER_PREFS_SAVE_KEY_TUTORIAL, 0);
 
 		// Only a stored 1 counts as done; a missing key reads as not done.
-		return tutorialSaveValue == 1 ? true : false;
+		return tutorialSaveValue == 1;
 	}
 }

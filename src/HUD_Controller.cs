@@ -248,12 +248,12 @@ public class HUD_Controller : MonoBehaviour {
 		yield return null;
 		
 		// Load Game stays blocked while no profile is selected.
-		loadGameBTN_Blocker.SetActive((currentProfileSlot < 0) ? true : false);
+		loadGameBTN_Blocker.SetActive(currentProfileSlot < 0);
 		
 		for(int i = 0; i < profileButtons.Length; i++)
 		{
 			// A slot counts as existing when its title differs from the default placeholder title.
-			profileButtons[i].exists = (MainControl.profiles[i] == MainControl.DEFAULT_PROFILE_TITLE) ? false : true;
+			profileButtons[i].exists = MainControl.profiles[i] != MainControl.DEFAULT_PROFILE_TITLE;
 			if(profileButtons[i].exists == true)
 			{
 				profileButtons[i].m_CurrentName = MainControl.profiles[i];
@@ -268,7 +268,7 @@ public class HUD_Controller : MonoBehaviour {
 		for(int i = 0; i < savedGameButtons.Length; i++)
 		{
 			savedGameButtons[i].profile_Slot = currentProfileSlot;
-			savedGameButtons[i].exists = (MainControl.savedGames[i] == MainControl.DEFAULT_SAVEDGAME_TITLE) ? false : true;
+			savedGameButtons[i].exists = MainControl.savedGames[i] != MainControl.DEFAULT_SAVEDGAME_TITLE;
 			savedGameButtons[i].ConfigureButton();
 		}
 	}

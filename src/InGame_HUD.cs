@@ -1175,8 +1175,8 @@ public class InGame_HUD : MonoBehaviour {
                 missionLog_Destination.text = IslandManager.GetIslandName(mainControl.hero.currentMissions[0].place).ToUpper();
                 missionLog_Classification.text = (mainControl.hero.currentMissions[0].missionType == InteractMission.MissionType.Illegal) ? MainControl.LocalizedString[LocalizedStringsList.ID.ID_INGAME_MISSIONS_INFO_ILEGAL].ToString() : MainControl.LocalizedString[LocalizedStringsList.ID.ID_INGAME_MISSIONS_INFO_LEGAL].ToString();
                 missionLog_Classification.color = (mainControl.hero.currentMissions[0].missionType == InteractMission.MissionType.Illegal) ? Color.red : Color.white;
-                missionLog_CautionWarning.SetActive((mainControl.hero.currentMissions[0].missionType == InteractMission.MissionType.Illegal) ? true : false);
-                missionLog_PackagePickedUp.SetActive((mainControl.hero.currentMissions[0].packageWasTaken) ? true : false);
+                missionLog_CautionWarning.SetActive(mainControl.hero.currentMissions[0].missionType == InteractMission.MissionType.Illegal);
+                missionLog_PackagePickedUp.SetActive(mainControl.hero.currentMissions[0].packageWasTaken);
                 missionLog_Reward.text = MainControl.MONEY_UNIT + mainControl.hero.currentMissions[0].missionReward.ToString("00.00");
             }
             else
@@ -1831,13 +1831,13 @@ public class InGame_HUD : MonoBehaviour {
 
         // A zero price means the tank is already full, so the button is blocked to avoid a refill
         // that does nothing.
-        fuelTank_RefillBtnBlocker.SetActive((priceToPay > mainControl.hero.money || priceToPay == 0) ? true : false);
+        fuelTank_RefillBtnBlocker.SetActive(priceToPay > mainControl.hero.money || priceToPay == 0);
 
         for (int n = 0; n < fuelTank_AirplaneButtons.Length; n++)
         {
             // A button object is active when the matching airplane is not unlocked (not flagged
             // 1). The object acts as a lock cover over that airplane's selection.
-            fuelTank_AirplaneButtons[n].SetActive((mainControl.currentUnlockedAirplanes[n] == 1) ? false : true);
+            fuelTank_AirplaneButtons[n].SetActive(mainControl.currentUnlockedAirplanes[n] != 1);
         }
     }
 
@@ -1937,7 +1937,7 @@ public class InGame_HUD : MonoBehaviour {
             fuelUpgPrice = hangarCurrentAirplaneSelected.m_upgrades[MainControl.UPGRADE_FUEL_TANK].upgradePrice[fuelUpgLevel + 1];
             // The button object is an active blocker: it is on when the player can't afford the
             // next level, and always on at the maximum level.
-            hangarUpgradeButtons[MainControl.UPGRADE_FUEL_TANK].SetActive((fuelUpgPrice > mainControl.hero.money) ? true : false);
+            hangarUpgradeButtons[MainControl.UPGRADE_FUEL_TANK].SetActive(fuelUpgPrice > mainControl.hero.money);
         }
         else
         {
@@ -1958,7 +1958,7 @@ public class InGame_HUD : MonoBehaviour {
         if (engineUpgLevel < MainControl.MAX_UPGRADE_LEVEL)
         {
             engineUpgPrice = hangarCurrentAirplaneSelected.m_upgrades[MainControl.UPGRADE_ENGINE].upgradePrice[engineUpgLevel + 1];
-            hangarUpgradeButtons[MainControl.UPGRADE_ENGINE].SetActive((engineUpgPrice > mainControl.hero.money) ? true : false);
+            hangarUpgradeButtons[MainControl.UPGRADE_ENGINE].SetActive(engineUpgPrice > mainControl.hero.money);
         }
         else
         {
@@ -1981,7 +1981,7 @@ public class InGame_HUD : MonoBehaviour {
         if (speedUpgLevel < MainControl.MAX_UPGRADE_LEVEL)
         {
             speedUpgPrice = hangarCurrentAirplaneSelected.m_upgrades[MainControl.UPGRADE_SPEED].upgradePrice[speedUpgLevel + 1];
-            hangarUpgradeButtons[MainControl.UPGRADE_SPEED].SetActive((speedUpgPrice > mainControl.hero.money) ? true : false);
+            hangarUpgradeButtons[MainControl.UPGRADE_SPEED].SetActive(speedUpgPrice > mainControl.hero.money);
         }
         else
         {
@@ -2020,7 +2020,7 @@ public class InGame_HUD : MonoBehaviour {
 
         // The price table is indexed by type minus one, while BuyThisAirplane charges
         // AIRPLANE_PRICES at the current type. Both point at the same entry for the next plane.
-        hangarNewAirplaneBuyBTNBlocker.SetActive((MainControl.AIRPLANE_PRICES[(int)newAirplane.airplaneType - 1] > mainControl.hero.money) ? true : false);
+        hangarNewAirplaneBuyBTNBlocker.SetActive(MainControl.AIRPLANE_PRICES[(int)newAirplane.airplaneType - 1] > mainControl.hero.money);
         hangarNewAirplaneName.text = AirplaneControl.GetAirplaneName(newAirplane.airplaneType);
         hangarNewAirplaneName.Commit();
         hangarNewAirplaneCost.text = MainControl.MONEY_UNIT + MainControl.AIRPLANE_PRICES[(int)newAirplane.airplaneType - 1].ToString("00.00");
@@ -2124,7 +2124,7 @@ public class InGame_HUD : MonoBehaviour {
         {
             saveSlotBtns[n].profile_Slot = MainControl.currentProfileId;
             // A slot counts as existing when its title differs from the default title.
-            saveSlotBtns[n].exists = (MainControl.savedGames[n] == MainControl.DEFAULT_SAVEDGAME_TITLE) ? false : true;
+            saveSlotBtns[n].exists = MainControl.savedGames[n] != MainControl.DEFAULT_SAVEDGAME_TITLE;
             saveSlotBtns[n].ConfigureButton();
             if (saveSlotBtns[n].m_slot == MainControl.currentSaveSlot)
             {

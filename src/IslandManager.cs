@@ -213,15 +213,15 @@ public class IslandManager : MonoBehaviour {
 		
 		for(int i = 0; i < hangarGates.Length; i++) {
 			if(hangarGates[i] != null)
-				hangarGates[i].SetActive(mainControl.currentUnlockedAirplanes[i+1] == 1 ? false : true);
+				hangarGates[i].SetActive(mainControl.currentUnlockedAirplanes[i+1] != 1);
 		}
 		
 		if (island_Hangar_1 != null)
 			island_Hangar_1.gameObject.SetActive (true);
 		if (island_Hangar_2 != null)
-			island_Hangar_2.gameObject.SetActive (mainControl.currentUnlockedAirplanes [1] == 1 ? true : false);
+			island_Hangar_2.gameObject.SetActive (mainControl.currentUnlockedAirplanes [1] == 1);
 		if (island_Hangar_3 != null)
-			island_Hangar_3.gameObject.SetActive (mainControl.currentUnlockedAirplanes [2] == 1 ? true : false);
+			island_Hangar_3.gameObject.SetActive (mainControl.currentUnlockedAirplanes [2] == 1);
 	}
 
 	public void ConfigureGates(bool isOpen) {

@@ -26,7 +26,7 @@ public class MapIconButton : MonoBehaviour
 	{
 		if (MainControl.PLAYER_OUTSIDE_AIRPLANE)
 		{
-			islandMarker_YouAreHere.SetActive(mainControl.currentIsland.island == m_island ? true : false);
+			islandMarker_YouAreHere.SetActive(mainControl.currentIsland.island == m_island);
 		}
 		else
 		{
