@@ -967,7 +967,7 @@ public class AirplaneControl : MonoBehaviour
 
 		this.SetCameraTPS();
 
-		GameObject instancedExp = (GameObject)Instantiate( mainControl.EXPLOSION_PARTICLE_1, transform.position, Quaternion.identity );
+		Instantiate( mainControl.EXPLOSION_PARTICLE_1, transform.position, Quaternion.identity );
 		mainControl.soundManager.PlaySound( mainControl.sfx_explosion );
 		inGameHud.CallGameOver();
 

@@ -80,7 +80,7 @@ public class DataControl : MonoBehaviour
 		{
 			// A missing key falls back to "<default title>|0", which reads as unused; any flag
 			// other than "0" counts as used.
-			int profileUsed = PlayerPrefs.GetString(PLAYER_PREFS_SAVE_KEY_PROFILE + "_" + i, MainControl.DEFAULT_PROFILE_TITLE + "|" + (int)0).Split('|')[1] == "0" ? 0 : 1;
+			int profileUsed = PlayerPrefs.GetString(PLAYER_PREFS_SAVE_KEY_PROFILE + "_" + i, MainControl.DEFAULT_PROFILE_TITLE + "|0").Split('|')[1] == "0" ? 0 : 1;
 			// Only used profiles return their stored name; unused ones get the default title
 			// whatever name is stored.
 			profiles[i] = profileUsed == 1 ? PlayerPrefs.GetString(PLAYER_PREFS_SAVE_KEY_PROFILE + "_" + i).Split('|')[0] : MainControl.DEFAULT_PROFILE_TITLE;
@@ -115,10 +115,8 @@ public class DataControl : MonoBehaviour
 
 		for (int i = 0; i < missions.Count; i++)
 		{
-			string saveString = string.Empty;
-
 			// Format is "completedTimes|available", with available written as 1 or 0.
-			saveString = missions[i].completedTimes + "|" + (missions[i].missionAvailable ? "1" : "0");
+			string saveString = missions[i].completedTimes + "|" + (missions[i].missionAvailable ? "1" : "0");
 
 			PlayerPrefs.SetString(PLAYER_PREFS_SAVE_KEY_PROFILE + "_" + profileId + "_" + PLAYER_PREFS_SAVE_KEY_SAVEDATA + "_" + saveGameId + "_"
 				+ PLAYER_PREFS_SAVE_KEY_MISSION_INFO + "_" + missions[i].package.ToString(), saveString);
@@ -201,7 +199,7 @@ public class DataControl : MonoBehaviour
 		// Builds the default "0|0|...|0" with MAX_MISSIONS_ACCEPTED fields, e.g. 3 gives "0|0|0".
 		for (int i = 0; i < MainControl.MAX_MISSIONS_ACCEPTED; i++)
 		{
-			missionIds += (0).ToString();
+			missionIds += "0";
 			if (i < MainControl.MAX_MISSIONS_ACCEPTED - 1)
 				missionIds += "|";
 		}
@@ -226,7 +224,7 @@ public class DataControl : MonoBehaviour
 	public static int LoadLanguage()
 	{
 		// 0 is the default, so a first run uses the language whose enum value is 0.
-		return (int)PlayerPrefs.GetInt(PLAYER_PREFS_SAVE_KEY_CURRENT_LANGUAGE, 0);
+		return PlayerPrefs.GetInt(PLAYER_PREFS_SAVE_KEY_CURRENT_LANGUAGE, 0);
 	}
 	#endregion
 

@@ -282,7 +282,7 @@ public class HUD_Controller : MonoBehaviour {
 		txtResolution.Commit();
 		
 		// Maps Unity's quality level names to localized text.
-		txtQuality.text = GetQualityNameLocalization(QualitySettings.names[QualitySettings.GetQualityLevel()].ToString());
+		txtQuality.text = GetQualityNameLocalization(QualitySettings.names[QualitySettings.GetQualityLevel()]);
 		txtQuality.Commit();
 		
 		musicVolumeScroll.Value = MainControl.volume_Music;

@@ -1090,7 +1090,7 @@ public class InGame_HUD : MonoBehaviour {
 
         txtResolution.text = Screen.width.ToString() + " x " + Screen.height.ToString();
         txtResolution.Commit();
-        txtQuality.text = GetQualityNameLocalization(QualitySettings.names[QualitySettings.GetQualityLevel()].ToString());
+        txtQuality.text = GetQualityNameLocalization(QualitySettings.names[QualitySettings.GetQualityLevel()]);
         txtQuality.Commit();
         musicVolumeScroll.Value = MainControl.volume_Music;
         sfxVolumeScroll.Value = MainControl.volume_SFX;
@@ -1173,7 +1173,7 @@ public class InGame_HUD : MonoBehaviour {
                 missionLog_Package.text = MainControl.GetPackageName(mainControl.hero.currentMissions[0].package).ToUpper();
                 missionLog_Origin.text = IslandManager.GetIslandName(mainControl.hero.currentMissions[0].origin).ToUpper();
                 missionLog_Destination.text = IslandManager.GetIslandName(mainControl.hero.currentMissions[0].place).ToUpper();
-                missionLog_Classification.text = (mainControl.hero.currentMissions[0].missionType == InteractMission.MissionType.Illegal) ? MainControl.LocalizedString[LocalizedStringsList.ID.ID_INGAME_MISSIONS_INFO_ILEGAL].ToString() : MainControl.LocalizedString[LocalizedStringsList.ID.ID_INGAME_MISSIONS_INFO_LEGAL].ToString();
+                missionLog_Classification.text = (mainControl.hero.currentMissions[0].missionType == InteractMission.MissionType.Illegal) ? MainControl.LocalizedString[LocalizedStringsList.ID.ID_INGAME_MISSIONS_INFO_ILEGAL] : MainControl.LocalizedString[LocalizedStringsList.ID.ID_INGAME_MISSIONS_INFO_LEGAL];
                 missionLog_Classification.color = (mainControl.hero.currentMissions[0].missionType == InteractMission.MissionType.Illegal) ? Color.red : Color.white;
                 missionLog_CautionWarning.SetActive(mainControl.hero.currentMissions[0].missionType == InteractMission.MissionType.Illegal);
                 missionLog_PackagePickedUp.SetActive(mainControl.hero.currentMissions[0].packageWasTaken);
@@ -1517,7 +1517,6 @@ public class InGame_HUD : MonoBehaviour {
                     }
                 }
 
-                List<IslandManager.IslandRegistered> addedIslands = new List<IslandManager.IslandRegistered>();
                 //Adds random missions to a random location
                 foreach (IslandManager island in mainControl.islandList)
                 {
@@ -1526,7 +1525,6 @@ public class InGame_HUD : MonoBehaviour {
                     // MissionAvailable with whatever m_mission they held before.
                     if (island.islandSize != IslandManager.IslandSize.Landmark)
                     {
-                        addedIslands.Add(island.island);
                         foreach (MapIconButton mapIco in islandIcons)
                         {
                             if (mapIco.m_island == island.island)
@@ -1563,13 +1561,11 @@ public class InGame_HUD : MonoBehaviour {
 
                 }
 
-                List<IslandManager.IslandRegistered> addedIslands = new List<IslandManager.IslandRegistered>();
                 //Adds random missions to a random location
                 foreach (IslandManager island in mainControl.islandList)
                 {
                     if (island.islandSize != IslandManager.IslandSize.Landmark)
                     {
-                        addedIslands.Add(island.island);
                         foreach (MapIconButton mapIco in islandIcons)
                         {
                             if (mapIco.m_island == island.island)

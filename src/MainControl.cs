@@ -441,12 +441,11 @@ public class MainControl : MonoBehaviour {
 
 	public static string GetPackageName(int packageId)
     {
-        string packageKey = string.Empty;
         // The localization key is ID_ORDER_ plus the upper-cased enum name, for example Sea_Maps
         // gives ID_ORDER_SEA_MAPS. Enum.Parse throws when no matching ID exists.
-        packageKey = ((Packages)packageId).ToString().ToUpper();
+        string packageKey = ((Packages)packageId).ToString().ToUpper();
         packageKey = packageKey.Insert(0, PACKAGE_LOCALIZATION_PREFIX);
-		return LocalizedString[(LocalizedStringsList.ID)Enum.Parse(typeof(LocalizedStringsList.ID), packageKey)].ToString();
+		return LocalizedString[(LocalizedStringsList.ID)Enum.Parse(typeof(LocalizedStringsList.ID), packageKey)];
     }
 
     public static string GetPackageName(Packages package)
@@ -1547,7 +1546,7 @@ public class MainControl : MonoBehaviour {
 		string[] result = new string[MAX_MISSIONS_ACCEPTED];
 		for (int i = 0; i < result.Length; i++) 
 		{
-			result[i] = 0.ToString();
+			result[i] = "0";
 		}
 		return result;
 	}
@@ -1557,7 +1556,7 @@ public class MainControl : MonoBehaviour {
 		string result = string.Empty;
 		for (int i = 0; i < MAX_MISSIONS_ACCEPTED; i++) 
 		{
-			result += 0.ToString() + (i == MAX_MISSIONS_ACCEPTED - 1 ? string.Empty : "|");
+			result += "0" + (i == MAX_MISSIONS_ACCEPTED - 1 ? string.Empty : "|");
 		}
 		return result;
 	}

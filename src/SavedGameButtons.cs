@@ -125,10 +125,9 @@ public class SavedGameButtons : MonoBehaviour
 
 	string FormatDateToSavedGameButton(string str)
 	{
-		string formattedDate = string.Empty;
 		// Slashes become spaces first, then dots become slashes, so "a.b.c/x" becomes "a/b/c x".
 		// Reversing the order would turn the new slashes into spaces.
-		formattedDate = str.Replace("/", " ");
+		string formattedDate = str.Replace("/", " ");
 		formattedDate = formattedDate.Replace('.', '/');
 		return formattedDate;
 	}

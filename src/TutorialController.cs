@@ -91,7 +91,7 @@ public class TutorialController : MonoBehaviour
 			// enable single objects.
 			mainControl.ingameHud.PauseOrUnpauseGame(true);
 			mainControl.currentIsland.TriggerAllInteractions(false);
-			message = MainControl.LocalizedString[LocalizedStringsList.ID.ID_TUTORIAL_01].ToString();
+			message = MainControl.LocalizedString[LocalizedStringsList.ID.ID_TUTORIAL_01];
 			// The localized text carries a {0} placeholder for the player name.
 			message = message.Replace("{0}", MainControl.playerName);
 			ShowTutorialMessage(message);
