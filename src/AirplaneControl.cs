@@ -304,18 +304,18 @@ public class AirplaneControl : MonoBehaviour
 
 	private float GetMaxPower( float _km )
 	{
-		float _baseMotorMaxPower = 210.0f;
-		float _baseMotorMaxPower_Cessna = 1075.0f;
-		float _bskmToIncrease = 5.0f;
-		float _poersPerBsKm = 100.0f;
+		float _baseSpeedKm = 210.0f;
+		float _baseMotorMaxPower = 1075.0f;
+		float _kmPerStep = 5.0f;
+		float _powerPerStep = 100.0f;
 
-		if( _km < _baseMotorMaxPower )
-			_km = _baseMotorMaxPower;
+		if( _km < _baseSpeedKm )
+			_km = _baseSpeedKm;
 
 		// Power grows by 100 for every 5 km/h above 210. For example 220 km/h gives (10 / 5) * 100
 		// + 1075 = 2075, and 199 km/h is raised to 210 and gives 1075.
-		float _powerToAdd = ((_km - _baseMotorMaxPower) / _bskmToIncrease) * _poersPerBsKm;
-		float _finalPower = _powerToAdd + _baseMotorMaxPower_Cessna;
+		float _powerToAdd = ((_km - _baseSpeedKm) / _kmPerStep) * _powerPerStep;
+		float _finalPower = _powerToAdd + _baseMotorMaxPower;
 
 		// Cessna and Bonanza scale the same curve down. For example 2075 becomes 933.75 for a
 		// Cessna and 996 for a Bonanza; Jabiru keeps the full value.

@@ -77,9 +77,9 @@ public class InteractTower : MonoBehaviour {
 
         availableMissions.Clear();
 
-        foreach (InteractMission _mInit in allMissions) {
-            availableMissions.Add(_mInit);
-            _mInit.missionAvailable = true;
+        foreach (InteractMission _mission in allMissions) {
+            availableMissions.Add(_mission);
+            _mission.missionAvailable = true;
         }
     }
 
@@ -97,12 +97,12 @@ public class InteractTower : MonoBehaviour {
     /// </summary>
     public void UnlockMission(int packageId) {
 
-        foreach (InteractMission _mArr in allMissions) {
+        foreach (InteractMission _mission in allMissions) {
 
-            if((int)_mArr.package == packageId) {
-                if(!availableMissions.Contains(_mArr)) {
-                    availableMissions.Add(_mArr);
-                    _mArr.missionAvailable = true;
+            if((int)_mission.package == packageId) {
+                if(!availableMissions.Contains(_mission)) {
+                    availableMissions.Add(_mission);
+                    _mission.missionAvailable = true;
                     break;
                 }
             }

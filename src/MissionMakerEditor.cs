@@ -29,12 +29,12 @@ public class MissionMakerEditor : MonoBehaviour
 				// The int overload of Random.Range excludes the top bound, so rewards fall in 200
 				// to 999.
 				m.missionReward = Random.Range(200, 1000);
-				int illegalMissionChanges = 20; //20% chance to be an illegal mission
+				int illegalMissionChance = 20; //20% chance to be an illegal mission
 
 				int r = Random.Range(0, 100);
 				// Range(0,100) yields 0 to 99, and <= 20 matches 21 of those values, so about 21%
 				// of missions are Illegal.
-				if (r <= illegalMissionChanges)
+				if (r <= illegalMissionChance)
 				{
 					m.missionType = InteractMission.MissionType.Illegal;
 				}else
